@@ -1,0 +1,23 @@
+/// <summary>
+/// Listeners are matched by event name; one left unset keeps "DEFAULT_EVENT".
+/// </summary>
+public abstract class EvtListener
+{
+	private string m_event_name = "DEFAULT_EVENT";
+
+	public string getEventName()
+	{
+		return this.m_event_name;
+	}
+
+	public void setEventName(string paramString)
+	{
+		this.m_event_name = paramString;
+	}
+
+	protected EvtListener()
+	{
+	}
+
+	public abstract void run(object paramObject);
+}
