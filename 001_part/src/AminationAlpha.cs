@@ -38,17 +38,17 @@ public class AminationAlpha : MonoBehaviour
 		// The fade begins two thirds into the clip: a 3 s clip waits 2 s, then fades over the last
 		// 1 s.
 		alphaDelay = animDuration * 0.666666f;
-		alphaAction = new ObjectActions.LuaAction(alphaDelay, delegate
+		alphaAction = new ObjectActions.LuaAction(alphaDelay, new CallableAction(delegate
 		{
 			startAlphaAmin();
-		});
+		}));
 	}
 
 	private void startAlphaAmin()
 	{
 		// The fade replaces the delay action, so Update drives it with no extra bookkeeping; it
 		// ends together with the clip.
-		alphaAction = new ObjectActions.LuaAlphaAction(animDuration - alphaDelay, iTween.EaseType.easeInQuad, delegate(float alpha)
+		alphaAction = new ObjectActions.LuaAlphaAction(animDuration - alphaDelay, iTween.EaseType.easeInQuad, (Action<float>)delegate(float alpha)
 		{
 			updateAlpha(alpha);
 		});

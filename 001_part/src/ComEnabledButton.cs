@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Builtins;
 using System.Runtime.CompilerServices;
 using Boo.Lang;
 using Utils = Boo.Lang.Runtime.RuntimeServices;

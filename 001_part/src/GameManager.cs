@@ -262,13 +262,13 @@ public class GameManager : MonoBehaviour
     {
         ((CollectionBase)_startActions).Clear();
         // Startup order: build level 0, destroy that scene, then show the main menu.
-        CompilerGenerated.f fact = new CompilerGenerated.f(CreateDefaultLevel);
+        CallableAction fact = new CallableAction(CreateDefaultLevel);
         ObjectActions.LuaAction ac = new ObjectActions.LuaAction(0.2f, fact);
         _startActions.Add(ac);
-        fact = new CompilerGenerated.f(DestroyDefaultScene);
+        fact = new CallableAction(DestroyDefaultScene);
         ac = new ObjectActions.LuaAction(0.5f, fact);
         _startActions.Add(ac);
-        fact = new CompilerGenerated.f(ShowMainMenu);
+        fact = new CallableAction(ShowMainMenu);
         ac = new ObjectActions.LuaAction(0.3f, fact);
         _startActions.Add(ac);
     }

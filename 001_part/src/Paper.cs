@@ -2,6 +2,7 @@ using System;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
+using Array = UnityScript.Lang.Array;
 
 [Serializable]
 public class Paper : MonoBehaviour
@@ -232,11 +233,11 @@ public class Paper : MonoBehaviour
 		RestartActionsListener restartActionsListener = new RestartActionsListener(this.gameObject);
 		Actions item = new ObjectActions.MoveOffsetAction(0.3f, iTween.EaseType.easeOutQuad, new Vector3(0f, 150f, 0f), restartActionsListener);
 		_newBallActionArray.Add(item);
-		item = new ObjectActions.LuaAction(0.0001f, delegate
+		item = new ObjectActions.LuaAction(0.0001f, new CallableAction(delegate
 		{
 			Paper paper2 = this;
 			paper2.prepareThrow();
-		});
+		}));
 		_newBallActionArray.Add(item);
 	}
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang.Builtins;
 using Boo.Lang;
 using Utils = Boo.Lang.Runtime.RuntimeServices;
 

@@ -233,7 +233,7 @@ using UnityEngine;
 	private void resetScore(int score, int mulScore){
 		updateScoreValue(score);
 		m_multiplier_score = mulScore;
-		UnityScript.Lang.Array m_mul = (UnityScript.Lang.Array)multiplierFromScore();
+		UnityScript.Lang.Array m_mul = (UnityScript.Lang.Array)(System.Array)multiplierFromScore();
 		m_multiplier = System.Convert.ToInt32(m_mul[0]);
 		float percentage = System.Convert.ToSingle(m_mul[1]);
 		
@@ -275,7 +275,7 @@ using UnityEngine;
 			// The multiplier is derived from the streak counter. m_mul[0] is the level and
 			// m_mul[1] is the fill fraction within it.
 			m_multiplier_score++;
-			m_mul = (UnityScript.Lang.Array)multiplierFromScore();
+			m_mul = (UnityScript.Lang.Array)(System.Array)multiplierFromScore();
 			int _m = System.Convert.ToInt32(m_mul[0]);
 			float progress = System.Convert.ToSingle(m_mul[ 1 ]);
 			

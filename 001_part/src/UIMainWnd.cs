@@ -44,6 +44,7 @@ public class UIMainWnd : MonoBehaviour
     
     public virtual void OnEnable() {        
         this.resetLeaderbtnAnim();
+        _friendShare.SetActiveRecursively(false);
         
         UIWndConfigs.EnalbeGameObjects(en_elems, UIWndConfigs.CurLanguage == UI_Language.English);
         UIWndConfigs.EnalbeGameObjects(cn_elems, UIWndConfigs.CurLanguage == UI_Language.Chinese);
@@ -151,27 +152,27 @@ public class UIMainWnd : MonoBehaviour
     }
     
     public virtual void OnClickEasy(GameObject obj) {
-        GameManager.GetSingleton().StartLevel(GAME_LEVEL.LEVEL_EASY);
+        GameManager.GetSingleton().StartLevel((int)Scene_Level.Easy);
     }
     
     public virtual void OnClickMedium(GameObject obj) {
-        GameManager.GetSingleton().StartLevel(GAME_LEVEL.LEVEL_MEDIUM);
+        GameManager.GetSingleton().StartLevel((int)Scene_Level.Medium);
     }
     
     public virtual void OnClickHard(GameObject obj) {
-        GameManager.GetSingleton().StartLevel(GAME_LEVEL.LEVEL_HARD);
+        GameManager.GetSingleton().StartLevel((int)Scene_Level.Hard);
     }
     
     public virtual void OnClickAirport(GameObject obj) {
-        GameManager.GetSingleton().StartLevel(GAME_LEVEL.LEVEL_AIRPORT);
+        GameManager.GetSingleton().StartLevel((int)Scene_Level.Airport);
     }
     
     public virtual void OnClickBasement(GameObject obj) {
-        GameManager.GetSingleton().StartLevel(GAME_LEVEL.LEVEL_BASEMENT);
+        GameManager.GetSingleton().StartLevel((int)Scene_Level.Basement);
     }
     
     public virtual void OnClickRestroom(GameObject obj) {
-        GameManager.GetSingleton().StartLevel(GAME_LEVEL.LEVEL_RESTROOM);
+        GameManager.GetSingleton().StartLevel((int)Scene_Level.Restroom);
     }
     
     public virtual void OnClickHighScores(GameObject obj) {

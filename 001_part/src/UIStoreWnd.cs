@@ -209,8 +209,8 @@ public class UIStoreWnd : MonoBehaviour
                 if(pu_type_i == PowerupDef.Powerup_Type.multiplier) {
                     int level_id = GameManager.GetSingleton().GetCurLevelId(); // Do not use hard code
                     int multiplier = Scores.readMultiplierScore(level_id);
-                    Array multiplier_attrs = (Array)UIWndConfigs.MultiplierFromScore(multiplier);
-                    int multiplier_attr_min = (int)(multiplier_attrs[0]);
+                    Array multiplier_attrs = (Array)(System.Array)UIWndConfigs.MultiplierFromScore(multiplier);
+                    int multiplier_attr_min = System.Convert.ToInt32(multiplier_attrs[0]);
                     
                     if(multiplier_attr_min < PowerupDef.MULTIPLIER_COST.Length) {
                         price_i = string.Empty + PowerupDef.MULTIPLIER_COST[multiplier_attr_min];
@@ -275,8 +275,8 @@ public class UIStoreWnd : MonoBehaviour
             }
             
         } else if (pt == (PowerupDef.Powerup_Type.multiplier)) {
-            Array multiplier_attr = (Array)UIWndConfigs.MultiplierFromScore(Scores.readMultiplierScore(level.L_ID));
-            int multiplier_attr_max = (int)(multiplier_attr[0]);
+            Array multiplier_attr = (Array)(System.Array)UIWndConfigs.MultiplierFromScore(Scores.readMultiplierScore(level.L_ID));
+            int multiplier_attr_max = System.Convert.ToInt32(multiplier_attr[0]);
             
             if (multiplier_attr_max == UIWndConfigs.MULTIPLIER_MAX) {
                 available = false;
@@ -495,8 +495,8 @@ public class UIStoreWnd : MonoBehaviour
             if (pu_type == PowerupDef.Powerup_Type.multiplier) {
                 int level_id = GameManager.GetSingleton().GetCurLevelId(); // Do not use hard code
                 int multiplier = Scores.readMultiplierScore(level_id);
-                Array multiplier_attrs = (Array)UIWndConfigs.MultiplierFromScore(multiplier);
-                int multiplier_attr_min = (int)(multiplier_attrs[0]);
+                Array multiplier_attrs = (Array)(System.Array)UIWndConfigs.MultiplierFromScore(multiplier);
+                int multiplier_attr_min = System.Convert.ToInt32(multiplier_attrs[0]);
                 if(multiplier_attr_min < PowerupDef.MULTIPLIER_COST.Length) {
                     price_to_pay = PowerupDef.MULTIPLIER_COST[multiplier_attr_min];
                 } else {

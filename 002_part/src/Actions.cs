@@ -22,4 +22,6 @@ public abstract class Actions
 	public abstract int getType();
 	public abstract void reset();
 	public abstract void finish();
+	public virtual void addAction(Actions act) {}
+	public virtual void clearActions() {}
 }

@@ -41,7 +41,7 @@ public class Anim
 		bool outOfRange = true;
 		if ((f4 >= 0.0f) && (f4 <= 1.0f))
 			outOfRange = false;
-		Util.ASSERT(outOfRange);
+		Util.ASSERT(!outOfRange);
 		v3f localv3f1 = this.m_frames[j].minus(this.m_frames[i]);
 		v3f localv3f2 = localv3f1.times(f4);
 		return this.m_frames[i].plus(localv3f2);
