@@ -83,16 +83,29 @@ sealed class Host : IDisposable
 	}
 
 	/// <summary>
-	/// A toss aimed against the wind the scene shows, for an object the wind carries by the given
+	/// The swipe aimed against the wind a screen shows, for an object the wind carries by the given
 	/// share: the wind drifts it 200 x speed / 6 pixels, the swipe's direction 240 x its x share.
 	/// With aside it aims that many pixels beside the basket's centre.
 	/// </summary>
-	public Host Toss(float effectiveness = 1f, float aside = 0f)
+	public static string Aim(string screen, float effectiveness = 1f, float aside = 0f)
 	{
-		float drift = 200f * Wind(Screen()) * effectiveness / 6f;
+		float drift = 200f * Wind(screen) * effectiveness / 6f;
 		float dx = Math.Clamp((aside - drift) / 240f, -0.95f, 0.95f);
 		float dy = MathF.Sqrt(1 - dx * dx);
-		return Send(string.Format(CultureInfo.InvariantCulture, "swipe 160 60 {0:F1} {1:F1}", 160 + dx * 200, 60 + dy * 200), "wait 3.5");
+		return string.Format(CultureInfo.InvariantCulture, "swipe 160 60 {0:F1} {1:F1}", 160 + dx * 200, 60 + dy * 200);
+	}
+
+	/// <summary>A toss aimed as Aim says, and the wait until the next paper is ready.</summary>
+	public Host Toss(float effectiveness = 1f, float aside = 0f)
+	{
+		return Send(Aim(Screen(), effectiveness, aside), "wait 3.5");
+	}
+
+	/// <summary>A toss 150 pixels beside the basket, on the side the wind blows to, which no wind can bring back in.</summary>
+	public Host Miss()
+	{
+		string screen = Screen();
+		return Send(Aim(screen, 1f, Wind(screen) < 0 ? -150f : 150f), "wait 3.5");
 	}
 
 	/// <summary>Quits, waits for the process to end and returns all it printed.</summary>

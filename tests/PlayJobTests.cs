@@ -5,19 +5,6 @@ using Xunit;
 
 public class PlayJobTests
 {
-	/// <summary>The swipe of Host.Toss aimed at the basket's centre, without its wait, so a screen can follow mid-turn.</summary>
-	static string AimedSwipe(string screen)
-	{
-		float dx = Math.Clamp(-200f * Host.Wind(screen) / 6f / 240f, -0.95f, 0.95f);
-		return string.Format(CultureInfo.InvariantCulture, "swipe 160 60 {0:F1} {1:F1}", 160 + dx * 200, 60 + MathF.Sqrt(1 - dx * dx) * 200);
-	}
-
-	/// <summary>A toss 150 pixels beside the basket, on the side the wind blows to, so the swipe needs no more than its full sideways share.</summary>
-	static Host Miss(Host host)
-	{
-		return host.Toss(1f, Host.Wind(host.Screen()) < 0 ? -150f : 150f);
-	}
-
 	static string Since(Host host, int mark)
 	{
 		return host.Log.Substring(mark);
@@ -93,7 +80,7 @@ public class PlayJobTests
 		Assert.Contains("Sound: in", host.Log);
 
 		int mark = host.Log.Length;
-		string miss = Miss(host).Screen();
+		string miss = host.Miss().Screen();
 		winds.Add(Host.Wind(miss));
 		Assert.Contains("label UI_WND_IN_GAME/score \"0\"", miss);
 		Assert.Contains("label UI_WND_IN_GAME/best \"2\"", miss);
@@ -115,7 +102,7 @@ public class PlayJobTests
 		Assert.Contains("sprite UI_WND_IN_GAME/colorbar/bar_1 bar_blue", before);
 
 		int mark = host.Log.Length;
-		string gained = host.Send(AimedSwipe(before), "wait 2.1").Screen();
+		string gained = host.Send(Host.Aim(before), "wait 2.1").Screen();
 		Assert.Contains("label UI_WND_IN_GAME/score \"5\"", gained);
 		Assert.Contains("label UI_WND_IN_GAME/popup_score \"+10\"", gained);
 		Assert.Contains("sprite UI_WND_IN_GAME/colorbar/bar_2 bar_green", gained);
@@ -128,7 +115,7 @@ public class PlayJobTests
 		Assert.DoesNotContain("shockwave", host.Send("wait 1.5").Screen());
 
 		mark = host.Log.Length;
-		string lost = Miss(host).Screen();
+		string lost = host.Miss().Screen();
 		Assert.Contains("label UI_WND_IN_GAME/score \"0\"", lost);
 		Assert.Contains("sprite UI_WND_IN_GAME/colorbar/bar_0 bar_gray", lost);
 		Assert.Contains("sprite UI_WND_IN_GAME/colorball/ball_0 ball_gray", lost);

@@ -35,10 +35,7 @@ public class ServiceJobTests
 
 	static string RepoRoot([CallerFilePath] string source = "")
 	{
-		foreach (string start in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(source) })
-			for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-				if (File.Exists(Path.Combine(dir.FullName, "Game.csproj"))) return dir.FullName;
-		throw new DirectoryNotFoundException("Game.csproj");
+		return Path.GetDirectoryName(Path.GetDirectoryName(source));
 	}
 
 	[Fact]

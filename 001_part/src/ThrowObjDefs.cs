@@ -48,7 +48,7 @@ public class ThrowObjDefs
         // prefab, hit sound, color, mesh, rotation, distance added, destroy on collision, wind, price
         object_info[0] = createObject("objects/paper", "", Color.white, false, Vector3.zero, 1f, false, 1f, 0);
         object_info[1] = createObject("objects/item_1", "", new Color(0.55f, 0.75f, 1f, 1f), false, Vector3.zero, 1f, false, 1f, 100);
-        object_info[2] = createObject("objects/item_2", "sounds/hit_metal", Color.white, true, new Vector3(720f, 180f, 0f), 2f, false, 0.8f, 200);
+        object_info[2] = createObject("objects/item_2", "", Color.white, true, new Vector3(720f, 180f, 0f), 2f, false, 0.8f, 200);
         object_info[3] = createObject("objects/item_3", "", Color.white, true, Vector3.zero, 2f, false, 0.9f, 300);
         object_info[4] = createObject("objects/item_4", "sounds/hit_glass", Color.white, true, new Vector3(360f, 90f, 0f), 2f, true, 0.7f, 500);
         object_info[5] = createObject("objects/item_5", "", Color.white, false, Vector3.zero, 1f, false, 0.4f, 750);

@@ -1,8 +1,6 @@
 // Stand-in for Unity's rendering types (UnityEngine): Texture, Texture2D, Material, Mesh, MeshFilter,
 // Renderer, MeshRenderer, Collider, MeshCollider and Camera. Nothing is drawn; they hold their values.
 // State a prefab or a clone must carry is in public or [SerializeField] fields.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
     public class Texture : Object
@@ -24,7 +22,8 @@ namespace UnityEngine
 
     /// <summary>
     /// A prefab builds one from a nested object, e.g. {"color": [1,1,1,1], "mainTexture":
-    /// {"width": 64, "height": 64}}. "_Color" and "_MainTex" are the main colour and texture.
+    /// {"width": 64, "height": 64}}. The game names only the main colour ("_Color") and texture
+    /// ("_MainTex"), so those are all it keeps.
     /// </summary>
     public class Material : Object
     {
@@ -33,11 +32,6 @@ namespace UnityEngine
         public Texture2D mainTexture;
         public Vector2 mainTextureOffset = Vector2.zero;
         public Vector2 mainTextureScale = Vector2.one;
-
-        private Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        private Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        private Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        private Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
         public Material() { }
 
@@ -48,59 +42,12 @@ namespace UnityEngine
             mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
             mainTextureScale = source.mainTextureScale;
-            colors = new Dictionary<string, Color>(source.colors);
-            textures = new Dictionary<string, Texture>(source.textures);
-            offsets = new Dictionary<string, Vector2>(source.offsets);
-            scales = new Dictionary<string, Vector2>(source.scales);
         }
 
-        public void SetColor(string propertyName, Color value)
-        {
-            if (propertyName == "_Color") color = value;
-            else colors[propertyName] = value;
-        }
-
-        public Color GetColor(string propertyName)
-        {
-            if (propertyName == "_Color") return color;
-            return colors.TryGetValue(propertyName, out Color c) ? c : new Color(0f, 0f, 0f, 0f);
-        }
-
-        public void SetTexture(string propertyName, Texture value)
-        {
-            if (propertyName == "_MainTex" && (value == null || value is Texture2D)) mainTexture = (Texture2D)value;
-            else textures[propertyName] = value;
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            if (propertyName == "_MainTex") return mainTexture;
-            return textures.TryGetValue(propertyName, out Texture t) ? t : null;
-        }
-
-        public void SetTextureOffset(string propertyName, Vector2 offset)
-        {
-            if (propertyName == "_MainTex") mainTextureOffset = offset;
-            else offsets[propertyName] = offset;
-        }
-
-        public Vector2 GetTextureOffset(string propertyName)
-        {
-            if (propertyName == "_MainTex") return mainTextureOffset;
-            return offsets.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.zero;
-        }
-
-        public void SetTextureScale(string propertyName, Vector2 scale)
-        {
-            if (propertyName == "_MainTex") mainTextureScale = scale;
-            else scales[propertyName] = scale;
-        }
-
-        public Vector2 GetTextureScale(string propertyName)
-        {
-            if (propertyName == "_MainTex") return mainTextureScale;
-            return scales.TryGetValue(propertyName, out Vector2 v) ? v : Vector2.one;
-        }
+        public void SetColor(string propertyName, Color value) { color = value; }
+        public Texture GetTexture(string propertyName) { return mainTexture; }
+        public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
+        public void SetTextureScale(string propertyName, Vector2 scale) { mainTextureScale = scale; }
     }
 
     public class Mesh : Object
