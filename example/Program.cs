@@ -14,6 +14,8 @@ static class Program
 		{
 			if (args[i] == "--remote") GameConfigs.RemoteDataURL = args[i + 1];
 			else if (args[i] == "--prefs") PlayerPrefs.FilePath = args[i + 1];
+			else if (args[i] == "--promo-apps") I_Android.otherApps = args[i + 1];
+			else if (args[i] == "--promo-icons") I_Android.otherAppIcons = args[i + 1];
 		}
 
 		// The editor's scene: the game manager with its scene manager, and the platform's message target.
@@ -31,19 +33,26 @@ static class Program
 			string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) continue;
 			Console.WriteLine("> " + line.Trim());
-			switch (words[0])
+			try
 			{
-				case "wait": Run((int)Math.Round(Number(words[1]) / FrameTime)); break;
-				case "swipe": Swipe(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4])); break;
-				case "click": Click(words[1]); break;
-				case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1])); Run(1); break;
-				case "notify":
-					GameObject.Find("MobileNotifier").SendMessage(words[1], words.Length > 2 ? words[2] : "");
-					Run(1);
-					break;
-				case "screen": PrintScreen(); break;
-				case "quit": Application.Quit(); break;
-				default: Console.WriteLine("unknown command: " + words[0]); break;
+				switch (words[0])
+				{
+					case "wait": Run((int)Math.Round(Number(words[1]) / FrameTime)); break;
+					case "swipe": Swipe(Number(words[1]), Number(words[2]), Number(words[3]), Number(words[4])); break;
+					case "click": Click(words[1]); break;
+					case "key": Input.PressKey(Enum.Parse<KeyCode>(words[1])); Run(1); break;
+					case "notify":
+						GameObject.Find("MobileNotifier").SendMessage(words[1], words.Length > 2 ? words[2] : "");
+						Run(1);
+						break;
+					case "screen": PrintScreen(); break;
+					case "quit": Application.Quit(); break;
+					default: Console.WriteLine("unknown command: " + words[0]); break;
+				}
+			}
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+			{
+				Console.WriteLine("bad command: " + line.Trim());
 			}
 		}
 		if (!Application.quitRequested) Application.Quit();

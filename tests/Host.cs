@@ -18,7 +18,8 @@ sealed class Host : IDisposable
 	readonly StringBuilder log = new StringBuilder();
 	public readonly string Prefs;
 
-	public Host(string prefs = null, string remote = null)
+	/// <summary>A host with its own saved data and the given start options (README's Start).</summary>
+	public Host(string prefs = null, params string[] options)
 	{
 		Prefs = prefs ?? NewPrefs();
 		var start = new ProcessStartInfo("dotnet")
@@ -30,11 +31,7 @@ sealed class Host : IDisposable
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "example.dll"));
 		start.ArgumentList.Add("--prefs");
 		start.ArgumentList.Add(Prefs);
-		if (remote != null)
-		{
-			start.ArgumentList.Add("--remote");
-			start.ArgumentList.Add(remote);
-		}
+		foreach (string option in options) start.ArgumentList.Add(option);
 		process = Process.Start(start);
 	}
 

@@ -177,10 +177,14 @@ public class ServiceJobTests
 		long products = new FileInfo(Path.Combine(remote, "GameHomeAds", "Android", "Products")).Length;
 		string prefs = Host.NewPrefs();
 		string first, second, offline;
-		using (var host = new Host(prefs, "file://" + remote)) first = host.ToMenu().Send("wait 0.5").Quit();
-		using (var host = new Host(prefs, "file://" + remote)) second = host.ToMenu().Send("wait 0.5").Quit();
+		string icon = Path.Combine(remote, "promo_icon.png");
+		using (var host = new Host(prefs, "--remote", "file://" + remote, "--promo-apps", "org.example.kite|org.example.sail", "--promo-icons", icon + "|"))
+			first = host.ToMenu().Send("wait 0.5").Quit();
+		using (var host = new Host(prefs, "--remote", "file://" + remote)) second = host.ToMenu().Send("wait 0.5").Quit();
 		using (var host = new Host()) offline = host.ToMenu().Send("wait 1").Quit();
 
+		Assert.Contains("Android: getPromptApkName 2 -> org.example.kite|org.example.sail", first);
+		Assert.Contains("Android: getIconPath org.example.kite -> " + icon, first);
 		Assert.Contains("Android: updateSlideData (" + slide + " chars)", first);
 		Assert.Contains("Android: updateProductData (" + products + " chars)", first);
 		Assert.DoesNotContain("updateProductDataLocal", first);
@@ -200,8 +204,9 @@ public class ServiceJobTests
 		{
 			first.Toss().Send("click UI_WND_IN_GAME/store", "click UI_WND_STORE/items/2", "wait 0.5", "click UI_WND_STORE/popup/yes", "wait 0.2");
 			before = first.Screen();
-			firstLog = first.Quit();
+			firstLog = first.Send("key Foo", "wait x").Quit();
 		}
+		Assert.Contains("bad command: key Foo\n> wait x\nbad command: wait x\n", firstLog);
 		Assert.Contains(Label("UI_WND_IN_GAME/score", "1"), before);
 		int total = int.Parse(Regex.Match(firstLog, @"savePaperPoints (\d+)").Groups[1].Value);
 		int points = int.Parse(Regex.Match(before, "points/label \"(\\d+)\"").Groups[1].Value);
