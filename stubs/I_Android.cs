@@ -6,7 +6,6 @@
 // the country in Awake and the promo apps in Start). Callbacks the real platform makes through
 // UnitySendMessage go to the "MobileNotifier" object the same way, at once.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -41,15 +40,7 @@ public class I_Android : I_Mobile
 
     // State.
 
-    public bool bannerVisible;
-    public float bannerAlpha = 1f;
-    public bool fullscreenAdVisible;
     public bool signedIn;
-    /// <summary>Best score sent to the leaderboard, by level.</summary>
-    public Dictionary<int, int> bestScores = new Dictionary<int, int>();
-    /// <summary>Total paper points sent to the leaderboard.</summary>
-    public int paperPoints;
-    public string slideData;
     public string productData;
 
     /// <summary>Puts the settings back to their defaults.</summary>
@@ -101,25 +92,21 @@ public class I_Android : I_Mobile
 
     public void setBannerVisible(bool visible)
     {
-        bannerVisible = visible;
         log("setBannerVisible " + str(visible));
     }
 
     public void changeBannerAdAlpha(float fromAlpha, float toAlpha, float duration)
     {
-        bannerAlpha = toAlpha;
         log(string.Format(CultureInfo.InvariantCulture, "changeBannerAdAlpha {0} -> {1} in {2}s", fromAlpha, toAlpha, duration));
     }
 
     public void showFullscreenAd()
     {
-        fullscreenAdVisible = true;
         log("showFullscreenAd");
     }
 
     public void disableFullscreenAd()
     {
-        fullscreenAdVisible = false;
         log("disableFullscreenAd");
     }
 
@@ -196,7 +183,6 @@ public class I_Android : I_Mobile
 
     public void updateSlideData(string jsonStr)
     {
-        slideData = jsonStr;
         log("updateSlideData (" + (jsonStr ?? "").Length + " chars)");
     }
 
@@ -210,13 +196,11 @@ public class I_Android : I_Mobile
 
     public void saveBestScore(int score, int level)
     {
-        bestScores[level] = score;
         log("saveBestScore " + score + " level " + level);
     }
 
     public void savePaperPoints(int totalPoints)
     {
-        paperPoints = totalPoints;
         log("savePaperPoints " + totalPoints);
     }
 

@@ -5,7 +5,6 @@ public class iTween
     {
         easeInQuad,
         easeOutQuad,
-        linear,
     }
 
     /// <summary>Accelerates from start: start + (end - start) * t^2.</summary>

@@ -105,9 +105,12 @@ public class ComponentTests
 	{
 		Engine.Reset();
 		GameObject obj = new GameObject("ninja", typeof(Animation));
-		((ninja)obj.AddComponent(typeof(ninja))).PlayAnimationClip("kick");
-		Assert.Equal("kick", obj.animation.lastPlayed);
-		Assert.True(obj.animation.isPlaying);
+		TextWriter stdout = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try { ((ninja)obj.AddComponent(typeof(ninja))).PlayAnimationClip("kick"); }
+		finally { Console.SetOut(stdout); }
+		Assert.Equal("Animation: kick\n", log.ToString());
 	}
 
 	[Fact]

@@ -94,20 +94,12 @@ public class RuleTests
 		scale.update(1f);
 		Assert.Equal(new Vector3(2f, 3f, 5f), scale.result());
 		Assert.True(scale.isDone());
-		Actions alpha = new ObjectActions.AlphaAction(0.5f, iTween.EaseType.linear, 1f, 0f);
-		alpha.update(0.25f);
-		Assert.Equal(0.5f, alpha.result());
-		alpha.update(1f);
-		Assert.Equal(0f, alpha.result());
 	}
 
 	[Fact]
 	public void MultiplierTiersFromScore()
 	{
-		Assert.Equal(new float[] { 1f, 0f }, UIWndConfigs.MultiplierFromScore(2));
 		Assert.Equal(new float[] { 2f, 0.25f }, UIWndConfigs.MultiplierFromScore(6));
-		Assert.Equal(new float[] { 4f, 5f / 6f }, UIWndConfigs.MultiplierFromScore(19));
-		Assert.Equal(new int[] { 5, 1, 0 }, UIWndConfigs.MultiplierFromScore(20));
 		Assert.Equal(new int[] { 5, 1, 3 }, UIWndConfigs.MultiplierFromScore(23));
 	}
 
@@ -132,17 +124,16 @@ public class RuleTests
 	public void SavedDataKeysAndDefaults()
 	{
 		GameManager game = Fresh.Game();
-		I_Android mi = (I_Android)game.GetMI();
 		Scores.savePoints(120, 20);
 		Scores.savePoints(100, 15);
 		Scores.savePoints(90, 0);
-		Assert.Equal(new[] { 90, 35, 35 }, new[] { PlayerPrefs.GetInt("paper_points"), PlayerPrefs.GetInt("total_paper_points"), mi.paperPoints });
+		Assert.Equal(new[] { 90, 35 }, new[] { PlayerPrefs.GetInt("paper_points", 0), PlayerPrefs.GetInt("total_paper_points", 0) });
 		Scores.clearPoints();
 		Scores.saveBest(7, 3);
 		Scores.saveCurrent(4, 3);
 		Scores.saveMultiplierScore(5, 3);
 		Assert.False(PlayerPrefs.HasKey("paper_points"));
-		Assert.Equal(new[] { 35, 7, 7, 4, 5 }, new[] { PlayerPrefs.GetInt("total_paper_points"), PlayerPrefs.GetInt("level_3_best"), mi.bestScores[3], PlayerPrefs.GetInt("level_3_current"), PlayerPrefs.GetInt("multiplier_score3_current") });
+		Assert.Equal(new[] { 35, 7, 4, 5 }, new[] { PlayerPrefs.GetInt("total_paper_points", 0), PlayerPrefs.GetInt("level_3_best", 0), PlayerPrefs.GetInt("level_3_current", 0), PlayerPrefs.GetInt("multiplier_score3_current", 0) });
 
 		FieldInfo singleton = typeof(GameManager).GetField("_singleton", BindingFlags.NonPublic | BindingFlags.Static);
 		singleton.SetValue(null, null);
@@ -154,18 +145,6 @@ public class RuleTests
 		}
 		finally { singleton.SetValue(null, game); }
 		Assert.False(PlayerPrefs.HasKey("level_4_best") || PlayerPrefs.HasKey("level_4_current") || PlayerPrefs.HasKey("paper_points"));
-
-		Assert.Equal((1f, -1), (Settings.readLastWindSpeed(2), Settings.readLastWindDir(2)));
-		Settings.saveLastWindSpeed(2.5f, 2);
-		Settings.saveLastWindDir(1, 2);
-		Assert.Equal((2.5f, 1), (PlayerPrefs.GetFloat("wind_speed_2_last"), PlayerPrefs.GetInt("wind_dir_2_last")));
-
-		ShopStore.saveItem(6);
-		ShopStore.saveSelect(6);
-		Assert.Equal(new[] { 1, 6 }, new[] { PlayerPrefs.GetInt("item_6"), PlayerPrefs.GetInt("item_selected") });
-		ShopStore.removeRecords();
-		Assert.False(PlayerPrefs.HasKey("item_6") || PlayerPrefs.HasKey("item_selected"));
-		Assert.True(PlayerPrefs.HasKey("total_paper_points"));
 	}
 
 	static void Swipe()

@@ -36,11 +36,6 @@ public class LevelDefs
     public class WindAnim
     {
         public v2f scroll;
-
-        public WindAnim(v2f scroll)
-        {
-            this.scroll = scroll;
-        }
     }
 
     [Serializable]
@@ -68,13 +63,13 @@ public class LevelDefs
     public static void initializeData()
     {
         level_info = new LevelInfo[6];
-        // scene, basket y, distance, rim above y, floor below y, shot points, loop, wind layers and speed, water
-        level_info[(int)Scene_Level.Easy]     = createLevel("levels/easy",     150f, 3f,  35f, 35f, 5,  "sounds/loop_easy",     1, 0.2f, false);
-        level_info[(int)Scene_Level.Medium]   = createLevel("levels/medium",   175f, 5f,  35f, 35f, 10, "sounds/loop_medium",   2, 0.3f, false);
-        level_info[(int)Scene_Level.Hard]     = createLevel("levels/hard",     195f, 7f,  30f, 30f, 15, "sounds/loop_hard",     3, 0.4f, false);
-        level_info[(int)Scene_Level.Airport]  = createLevel("levels/airport",  210f, 9f,  40f, 40f, 20, "sounds/loop_airport",  4, 0.5f, false);
-        level_info[(int)Scene_Level.Basement] = createLevel("levels/basement", 220f, 11f, 30f, 30f, 25, "sounds/loop_basement", 3, 0.3f, true);
-        level_info[(int)Scene_Level.Restroom] = createLevel("levels/restroom", 230f, 13f, 25f, 25f, 30, "sounds/loop_restroom", 2, 0.2f, true);
+        // scene, basket y, distance, rim above y, floor below y, shot points, loop, water
+        level_info[(int)Scene_Level.Easy]     = createLevel("levels/easy",     150f, 3f,  35f, 35f, 5,  "sounds/loop_easy",     false);
+        level_info[(int)Scene_Level.Medium]   = createLevel("levels/medium",   175f, 5f,  35f, 35f, 10, "sounds/loop_medium",   false);
+        level_info[(int)Scene_Level.Hard]     = createLevel("levels/hard",     195f, 7f,  30f, 30f, 15, "sounds/loop_hard",     false);
+        level_info[(int)Scene_Level.Airport]  = createLevel("levels/airport",  210f, 9f,  40f, 40f, 20, "sounds/loop_airport",  false);
+        level_info[(int)Scene_Level.Basement] = createLevel("levels/basement", 220f, 11f, 30f, 30f, 25, "sounds/loop_basement", true);
+        level_info[(int)Scene_Level.Restroom] = createLevel("levels/restroom", 230f, 13f, 25f, 25f, 30, "sounds/loop_restroom", true);
     }
 
     /// <summary>
@@ -82,7 +77,7 @@ public class LevelDefs
     /// it (at most 395 here), and a drop lands on the floor at y - floor. Water levels ease the
     /// drop (useItweenSimulate) and splash.
     /// </summary>
-    private static LevelInfo createLevel(string scene, float y, float distance, float rim, float floor, int shotPoints, string loop, int windLayers, float windSpeed, bool water)
+    private static LevelInfo createLevel(string scene, float y, float distance, float rim, float floor, int shotPoints, string loop, bool water)
     {
         LevelInfo info = new LevelInfo();
         info.basket = new BasketInfo();
@@ -101,11 +96,6 @@ public class LevelDefs
         for (int i = 0; i < 2; i++)
         {
             info.wind[i] = new WindAnim[8];
-            // The far layer scrolls at half the speed of the near one.
-            for (int j = 0; j < windLayers; j++)
-            {
-                info.wind[i][j] = new WindAnim(new v2f(windSpeed * (j + 1) / (i + 1), 0f));
-            }
         }
         info.useItweenSimulate = water;
         info.scene_prefab = scene;

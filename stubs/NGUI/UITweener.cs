@@ -1,13 +1,12 @@
-// Stand-in for NGUI's tweens: UITweener (the timing: duration, delay, style, the finish message)
+// Stand-in for NGUI's tweens: UITweener (the timing: duration, style, the finish message)
 // and the two the game uses, TweenScale and TweenPosition. Linear, driven by Time.deltaTime.
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public enum Style { Once, Loop, PingPong }
+	public enum Style { Once, PingPong }
 
 	public Style style = Style.Once;
-	public float delay;
 	public float duration = 1f;
 
 	/// <summary>When a Once tween ends, callWhenFinished is sent to eventReceiver with this tween.</summary>
@@ -16,29 +15,13 @@ public abstract class UITweener : MonoBehaviour
 
 	private float mFactor;
 	private float mDirection = 1f;
-	private bool mStarted;
-	private float mStartTime;
-
-	/// <summary>Progress, 0 at the start and 1 at the end.</summary>
-	public float factor { get { return mFactor; } }
 
 	public virtual void Update()
 	{
-		if (!mStarted)
-		{
-			mStarted = true;
-			mStartTime = Time.time + delay;
-		}
-		if (Time.time < mStartTime) return;
-
 		float step = duration > 0f ? Time.deltaTime / duration : 1000f;
 		mFactor += mDirection * step;
 
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= (float)System.Math.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
+		if (style == Style.PingPong)
 		{
 			if (mFactor > 1f)
 			{
@@ -75,10 +58,9 @@ public abstract class UITweener : MonoBehaviour
 		OnUpdate(factor, isFinished);
 	}
 
-	/// <summary>Back to the start: progress 0 (the delay counts again) and the start value applied.</summary>
+	/// <summary>Back to the start: progress 0 and the start value applied.</summary>
 	public void Reset()
 	{
-		mStarted = false;
 		mDirection = 1f;
 		mFactor = 0f;
 		Sample(mFactor, false);

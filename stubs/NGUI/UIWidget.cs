@@ -28,7 +28,6 @@ public class UIAtlas
 	[Serializable]
 	public class Sprite
 	{
-		public string name = "";
 		public Rect outer = new Rect(0f, 0f, 1f, 1f);
 		public Rect inner = new Rect(0f, 0f, 1f, 1f);
 	}
@@ -55,7 +54,6 @@ public class UISprite : UIWidget
 	public UIAtlas.Sprite GetAtlasSprite()
 	{
 		UIAtlas.Sprite sp = new UIAtlas.Sprite();
-		sp.name = mSpriteName;
 		if (HasSize(outer)) sp.outer = outer;
 		sp.inner = HasSize(inner) ? inner : sp.outer;
 		return sp;

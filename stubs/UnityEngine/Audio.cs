@@ -6,19 +6,13 @@ namespace UnityEngine
 {
     public class AudioSource : Behaviour
     {
-        public bool loop;
-        private bool playing;
-
-        public bool isPlaying { get { return playing; } }
-
         /// <summary>Prints "Sound: name", the object's name without "(Clone)".</summary>
         public void Play()
         {
-            playing = true;
             Console.Out.WriteLine("Sound: " + gameObject.name.Replace("(Clone)", ""));
             Console.Out.Flush();
         }
 
-        public void Stop() { playing = false; }
+        public void Stop() { }
     }
 }

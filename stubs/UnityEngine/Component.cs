@@ -11,8 +11,6 @@ namespace UnityEngine
         public Renderer renderer { get { return m_GameObject.renderer; } }
         public Collider collider { get { return m_GameObject.collider; } }
         public Animation animation { get { return m_GameObject.animation; } }
-        public GUIText guiText { get { return m_GameObject.guiText; } }
-        public Camera camera { get { return m_GameObject.camera; } }
 
         /// <summary>A component's name is its GameObject's.</summary>
         public override string name
@@ -22,16 +20,6 @@ namespace UnityEngine
         }
 
         public Component GetComponent(System.Type type) { return m_GameObject.GetComponent(type); }
-        public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
-        public Component[] GetComponents(System.Type type) { return m_GameObject.GetComponents(type); }
-
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
-        }
     }
 
     public class Behaviour : Component

@@ -7,17 +7,13 @@ namespace UnityEngine
 {
     public enum ScaleMode
     {
-        StretchToFill,
         ScaleAndCrop,
-        ScaleToFit,
     }
 
     public static class GUI
     {
         /// <summary>Stand-in extra: this frame's draws, e.g. "DrawTexture (0, 0, 320, 480) 64x64".</summary>
         public static List<string> drawn = new List<string>();
-
-        public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill); }
 
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode)
         {

@@ -13,7 +13,6 @@ namespace UnityEngine
         private bool m_Active = true;
         private readonly Transform m_Transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
 
         public GameObject(string name, params Type[] components) : this(name, false)
@@ -34,7 +33,6 @@ namespace UnityEngine
         public Collider collider { get { return GetComponent<Collider>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
         public GUIText guiText { get { return GetComponent<GUIText>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
 
         internal bool inScene { get { return !isTemplate && !destroyed; } }
 
@@ -90,19 +88,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-        public Component[] GetComponents(Type type)
-        {
-            return components.FindAll(type.IsInstanceOfType).ToArray();
-        }
-
         internal MonoBehaviour[] Behaviours()
         {
             return components.FindAll(c => c is MonoBehaviour).ConvertAll(c => (MonoBehaviour)c).ToArray();
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
         /// <summary>Calls the named method (of any access) on each behaviour of this object; a method
         /// without parameters is called without the value. Nothing is delivered to an inactive object.</summary>

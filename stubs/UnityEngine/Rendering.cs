@@ -11,8 +11,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D() { }
-
         public Texture2D(int width, int height)
         {
             this.width = width;

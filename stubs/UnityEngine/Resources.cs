@@ -19,8 +19,6 @@ namespace UnityEngine
         private static readonly Dictionary<string, GameObject> cache = new Dictionary<string, GameObject>();
         private static Dictionary<string, Type> componentTypes;
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         /// <summary>The template at path, or its component of the type; null when there is no such file.</summary>
         public static Object Load(string path, Type type)
         {

@@ -57,18 +57,6 @@ namespace UnityEngine
             get { return (object)m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale); }
         }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
-        }
-
         /// <summary>A point in this transform's space to world space.</summary>
         public Vector3 TransformPoint(Vector3 point)
         {
@@ -83,8 +71,6 @@ namespace UnityEngine
             return Divide(Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition), m_LocalScale);
         }
 
-        public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles.x, eulerAngles.y, eulerAngles.z, Space.Self); }
-
         public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
         {
             Quaternion turn = Quaternion.Euler(xAngle, yAngle, zAngle);
@@ -97,9 +83,6 @@ namespace UnityEngine
         {
             m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
         }
-
-        public int childCount { get { return m_Children.Count; } }
-        public Transform GetChild(int index) { return m_Children[index]; }
 
         /// <summary>The descendant at a path of child names ("a/b"), active or not; null if none.</summary>
         public Transform Find(string name)
