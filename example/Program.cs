@@ -98,7 +98,8 @@ static class Program
 		Run(1);
 	}
 
-	// The renderer's stand-in: what each active window and the scene show, and what OnGUI drew.
+	// The renderer's stand-in: what each active window and the scene show (the higher camera depth
+	// draws on top), and what OnGUI drew.
 	static void PrintScreen()
 	{
 		Console.WriteLine("--- screen");
@@ -133,9 +134,11 @@ static class Program
 				if (label != null && label.enabled) Console.WriteLine("  label " + path + " \"" + label.text + "\"");
 				if (sprite != null && sprite.enabled) Console.WriteLine("  sprite " + path + " " + sprite.spriteName);
 			}
-			else if (obj.renderer != null && obj.renderer.enabled)
+			else
 			{
-				Console.WriteLine("  renderer " + path + " " + node.position);
+				Camera camera = obj.GetComponent<Camera>();
+				if (obj.renderer != null && obj.renderer.enabled) Console.WriteLine("  renderer " + path + " " + node.position + " scale " + node.lossyScale);
+				if (camera != null && camera.enabled) Console.WriteLine("  camera " + path + " depth " + camera.depth);
 			}
 		}
 		foreach (Transform child in node) PrintTree(child, path + "/" + child.name, ui);

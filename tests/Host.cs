@@ -98,11 +98,12 @@ sealed class Host : IDisposable
 		return Send(Aim(Screen(), effectiveness, aside), "wait 3.5");
 	}
 
-	/// <summary>A toss 150 pixels beside the basket, on the side the wind blows to, which no wind can bring back in.</summary>
-	public Host Miss()
+	/// <summary>A toss 150 pixels beside the basket, on the side the wind blows to, which no wind can
+	/// bring back in, and the given wait (by default until the next paper is ready).</summary>
+	public Host Miss(float seconds = 3.5f)
 	{
 		string screen = Screen();
-		return Send(Aim(screen, 1f, Wind(screen) < 0 ? -150f : 150f), "wait 3.5");
+		return Send(Aim(screen, 1f, Wind(screen) < 0 ? -150f : 150f), "wait " + seconds.ToString(CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>Quits, waits for the process to end and returns all it printed.</summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class PlayJobTests
@@ -68,9 +69,18 @@ public class PlayJobTests
 	{
 		using var host = new Host(Host.NewPrefs("\"paper_points\":100,\"level_0_current\":1,\"level_0_best\":1"));
 		host.ToMenu().Send("click UI_WND_MAIN/easy", "wait 0.5");
-		var winds = new System.Collections.Generic.List<float> { Host.Wind(host.Screen()) };
+		string aimed = host.Screen();
+		var winds = new System.Collections.Generic.List<float> { Host.Wind(aimed) };
 
-		string hit = host.Toss().Screen();
+		// The paper's camera draws over the basket's until half flight, then under it for the rest of the turn.
+		string half = host.Send(Host.Aim(aimed), "wait 1").Screen();
+		string hit = host.Send("wait 2.5").Screen();
+		foreach (string screen in new[] { aimed, half, hit })
+		{
+			int paper = screen == half ? 1 : 2;
+			Assert.Contains("camera_paper depth " + paper + "\n", screen);
+			Assert.Contains("camera_basket depth " + (3 - paper) + "\n", screen);
+		}
 		winds.Add(Host.Wind(hit));
 		Assert.Contains("label UI_WND_IN_GAME/score \"2\"", hit);
 		Assert.Contains("label UI_WND_IN_GAME/popup_score \"+5\"", hit);
@@ -80,7 +90,8 @@ public class PlayJobTests
 		Assert.Contains("Sound: in", host.Log);
 
 		int mark = host.Log.Length;
-		string miss = host.Miss().Screen();
+		Assert.DoesNotContain("water_splash", host.Miss(2.2f).Screen());
+		string miss = host.Send("wait 1.3").Screen();
 		winds.Add(Host.Wind(miss));
 		Assert.Contains("label UI_WND_IN_GAME/score \"0\"", miss);
 		Assert.Contains("label UI_WND_IN_GAME/best \"2\"", miss);
@@ -90,6 +101,11 @@ public class PlayJobTests
 
 		winds.Add(Host.Wind(host.Toss().Screen()));
 		Assert.True(winds.Distinct().Count() >= 3, "the wind arrow stayed put: " + string.Join(", ", winds));
+
+		// On a water level a miss splashes where it bounces, on the floor (basement: 220 - 30).
+		string splash = host.Send("click UI_WND_IN_GAME/menu", "wait 0.2", "click UI_WND_MAIN/basement", "wait 0.5").Miss(2.2f).Screen();
+		string x = Regex.Match(splash, @"renderer scene/paper/paper\(Clone\) \((-?[\d.]+),").Groups[1].Value;
+		Assert.Contains("renderer scene/water_splash(Clone) (" + x + ", 190.00,", splash);
 	}
 
 	[Fact]

@@ -7,7 +7,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Actions, multipliers, saved data, the rewind and remote loading, in-process.</summary>
+/// <summary>Actions, multipliers, saved data, the rewind's refusals and remote loading, in-process.</summary>
 public class RuleTests
 {
 	sealed class Callback : Boo.Lang.ICallable
@@ -158,13 +158,11 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void RewindReplaysLastToss()
+	public void RewindRefusedBeforeALandedToss()
 	{
 		GameManager game = Fresh.InLevel(0);
-		SceneManager scene = game.GetSceneManager();
-		Paper paper = scene.GetDragablePaper();
+		Paper paper = game.GetSceneManager().GetDragablePaper();
 		Level level = game.GetCurLevel();
-		GameObject rewind = GameObject.Find("scene").transform.Find("paper(Clone)").gameObject;
 		Run(0.5f);
 		Assert.Equal(new object[] { false }, paper.startRewind());
 		Swipe();
@@ -174,29 +172,6 @@ public class RuleTests
 		Run(0.5f);
 		Assert.True(paper.isThrowing());
 		Assert.Equal(new object[] { false }, paper.startRewind());
-		Assert.True(level.m_has_one_shot);
-		Run(4f);
-
-		float lastSpeed = level.m_last_wind_accel_rate;
-		int lastDir = level.m_last_active_wind;
-		level.setWind(lastSpeed + 1f, 1 - lastDir);
-		scene.OnEndFlight(true);
-		scene.setRewindStartPos(new v3f(200f, 180f, 3f));
-		Assert.False(rewind.active);
-		Assert.Equal(new object[] { 1f, lastSpeed, lastDir }, paper.startRewind());
-		Assert.Equal((lastSpeed, lastDir), (level.m_wind_accel_rate, level.m_active_wind));
-		Assert.True(rewind.active && paper.isThrowing());
-		Assert.Equal(new Vector3(200f, 180f, 3f), rewind.transform.position);
-		Assert.Equal(new object[] { false }, paper.startRewind());
-		Run(0.6f);
-		Vector3 flying = rewind.transform.position;
-		Run(0.3f);
-		Assert.NotEqual(flying, rewind.transform.position);
-		Run(0.4f);
-		Assert.True(paper.transform.position.y < -100f);
-		Run(0.6f);
-		Assert.False(rewind.active || paper.isThrowing());
-		Assert.Equal(new Vector3(160f, 32f, 0f), paper.transform.position);
 	}
 
 	[Fact]

@@ -49,7 +49,9 @@ public class ServiceJobTests
 		Assert.Contains("renderer scene/paper/item_4(Clone)", bought);
 		Assert.DoesNotContain("Sound: hit_glass", host.Log);
 
-		host.Toss(0.7f).Send("click UI_WND_IN_GAME/store", "click UI_WND_STORE/items/3", "wait 0.5");
+		// Glass breaks on the basket: from the hit until the next turn it is no longer drawn.
+		Assert.DoesNotContain("item_4(Clone)", host.Send(Host.Aim(host.Screen(), 0.7f), "wait 2").Screen());
+		host.Send("wait 1.5", "click UI_WND_IN_GAME/store", "click UI_WND_STORE/items/3", "wait 0.5");
 		string store = host.Screen();
 		Assert.Contains("Sound: hit_glass", host.Log);
 		Assert.Contains("sprite UI_WND_STORE/items/5/selected selected", store);
@@ -70,29 +72,47 @@ public class ServiceJobTests
 	[Fact]
 	public void PowerUps_ChargeTheirPrice_ShowOnTheNextToss_AreSpentByIt()
 	{
-		using Host host = InLevel("\"paper_points\":500");
+		using Host host = InLevel("\"paper_points\":800");
 		host.Send("click UI_WND_IN_GAME/store", "click UI_WND_STORE/tab_powerups", "click UI_WND_STORE/powerups/5", "wait 0.5");
 		Assert.Contains(Label(Popup, "no shot to rewind"), host.Screen());
 
-		string off = host.Send("click UI_WND_STORE/popup/ok", "wait 0.5", "click UI_WND_STORE/powerups/6", "wait 0.2").Screen();
+		// The rewind replays the last toss backwards, from the basket to the player, and brings its wind back.
+		string aimed = host.Send("click UI_WND_STORE/popup/ok", "wait 0.5", "click UI_WND_STORE/close").Screen();
+		host.Send(Host.Aim(aimed), "wait 3.5", "click UI_WND_IN_GAME/store", "click UI_WND_STORE/powerups/5", "wait 0.3");
+		string replay = host.Screen();
+		Assert.Contains(Label(Points, "605"), replay);
+		Assert.Equal(Arrow(aimed), Arrow(replay));
+		Func<string, float> depth = screen => float.Parse(Regex.Match(screen, @"renderer scene/paper\(Clone\) \([^,]+, [^,]+, ([^)]+)\)").Groups[1].Value);
+		Assert.InRange(depth(replay) - depth(host.Send("wait 0.8").Screen()), 1f, 3f);
+		Assert.DoesNotContain("scene/paper(Clone)", host.Send("wait 1.5").Screen());
+
+		string off = host.Send("click UI_WND_IN_GAME/store", "click UI_WND_STORE/powerups/6", "wait 0.2").Screen();
 		Assert.Contains("wind/arrow (160.00,", off);
-		Assert.Contains(Label(Points, "425"), off);
+		Assert.Contains(Label(Points, "530"), off);
 		host.Send("click UI_WND_IN_GAME/store", "click UI_WND_STORE/powerups/6", "wait 0.5");
 		Assert.Contains(Label(Popup, "wind already off"), host.Screen());
 
-		host.Send("click UI_WND_STORE/popup/ok", "wait 0.5", "click UI_WND_STORE/powerups/2", "click UI_WND_IN_GAME/store", "click UI_WND_STORE/powerups/4", "wait 0.2");
+		host.Send("click UI_WND_STORE/popup/ok", "wait 0.5", "click UI_WND_STORE/powerups/2", "click UI_WND_IN_GAME/store", "click UI_WND_STORE/powerups/4");
+		host.Send("click UI_WND_IN_GAME/store", "click UI_WND_STORE/powerups/1", "wait 0.4");
 		string ready = host.Send("click UI_WND_IN_GAME/store", "wait 0.2").Screen();
-		Assert.Contains(Label(Points, "360"), ready);
+		Assert.Contains(Label(Points, "445"), ready);
 		Assert.Contains("sprite UI_WND_IN_GAME/multiplier/art_1 x2", ready);
 		Assert.Contains("Sound: multiplier_gained", host.Log);
 		Assert.Contains(Label("UI_WND_STORE/powerups/4/price", "45"), ready);
 		Assert.Equal(13, Regex.Matches(ready, @"sprite UI_WND_IN_GAME/finger_path/\w+ dot").Count);
+		Assert.Contains("basket (160.00, 150.00, 3.00) scale (1.50, 1.50, 1.50)", ready);
 
 		string flying = host.Send("click UI_WND_STORE/close", "swipe 160 60 160 260").Screen();
 		Assert.DoesNotContain("finger_path", flying);
 		string next = host.Send("wait 3.5").Screen();
 		Assert.Contains("Sound: in", host.Log);
 		Assert.DoesNotContain("wind/arrow (160.00,", next);
+		Assert.Contains("basket (160.00, 150.00, 3.00) scale (1.00, 1.00, 1.00)", next);
+
+		// The magnet shows its effect at the basket until the toss spends it.
+		string magnet = host.Send("click UI_WND_IN_GAME/store", "click UI_WND_STORE/powerups/3", "wait 0.2").Screen();
+		Assert.Contains("renderer scene/vacuum_particle(Clone) (160.00, 150.00, 3.00)", magnet);
+		Assert.DoesNotContain("vacuum_particle", host.Send("swipe 160 60 160 260").Screen());
 	}
 
 	[Fact]
