@@ -14,12 +14,22 @@ public class ComponentTests
 		return (GameObject)UnityEngine.Object.Instantiate(child == null ? template : template.transform.Find(child).gameObject);
 	}
 
+	/// <summary>What the action prints to the console.</summary>
+	static string Printed(Action action)
+	{
+		TextWriter stdout = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); }
+		finally { Console.SetOut(stdout); }
+		return log.ToString();
+	}
+
 	[Fact]
 	public void PackageCheckQuitsOnAnotherIdentifier()
 	{
 		string own = GameConfigs.DefaultPackageName;
-		TextWriter stdout = Console.Out;
-		var log = new StringWriter();
+		string log;
 		try
 		{
 			var validate = new ValidateManager(Fresh.Game());
@@ -33,16 +43,14 @@ public class ComponentTests
 			GameManager game = Fresh.Game();
 			GameConfigs.DefaultPackageName = "com.other.Toss";
 			game.enabled = true;
-			Console.SetOut(log);
-			RuleTests.Run(1.5f);
+			log = Printed(() => RuleTests.Run(1.5f));
 		}
 		finally
 		{
-			Console.SetOut(stdout);
 			GameConfigs.DefaultPackageName = own;
 		}
 		Assert.True(Application.quitRequested);
-		Assert.DoesNotContain("Android: getPromptApkName", log.ToString());
+		Assert.DoesNotContain("Android: getPromptApkName", log);
 		Assert.DoesNotContain(Engine.RootObjects(), o => o.name == "ui_root" || o.name == "scene");
 	}
 
@@ -105,12 +113,7 @@ public class ComponentTests
 	{
 		Engine.Reset();
 		GameObject obj = new GameObject("ninja", typeof(Animation));
-		TextWriter stdout = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try { ((ninja)obj.AddComponent(typeof(ninja))).PlayAnimationClip("kick"); }
-		finally { Console.SetOut(stdout); }
-		Assert.Equal("Animation: kick\n", log.ToString());
+		Assert.Equal("Animation: kick\n", Printed(() => ((ninja)obj.AddComponent(typeof(ninja))).PlayAnimationClip("kick")));
 	}
 
 	[Fact]
