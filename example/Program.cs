@@ -16,6 +16,7 @@ static class Program
 			else if (args[i] == "--prefs") PlayerPrefs.FilePath = args[i + 1];
 			else if (args[i] == "--promo-apps") I_Android.otherApps = args[i + 1];
 			else if (args[i] == "--promo-icons") I_Android.otherAppIcons = args[i + 1];
+			else if (args[i] == "--sign-in-result") I_Android.signInSucceeds = args[i + 1] == "1";
 		}
 
 		// The editor's scene: the game manager with its scene manager, and the platform's message target.

@@ -4,7 +4,8 @@
 // ("Android: ..."), its state is kept in the fields below, and the answers come from the public
 // settings, which the host and the tests may set (before the GameManager is built, since it reads
 // the country in Awake and the promo apps in Start). Callbacks the real platform makes through
-// UnitySendMessage go to the "MobileNotifier" object the same way, at once.
+// UnitySendMessage go to the "MobileNotifier" object the same way, on the next frame, as the player
+// delivers them.
 using System;
 using System.Globalization;
 using System.IO;
@@ -65,18 +66,22 @@ public class I_Android : I_Mobile
     }
 
     /// <summary>
-    /// Sends a callback to the MobileNotifier object, as UnitySendMessage does.
+    /// Sends a callback to the MobileNotifier object, as UnitySendMessage does: the player delivers it
+    /// on its next frame, after the call that asked for it has returned.
     /// </summary>
     private static void sendToUnity(string method, string arg)
     {
         log("UnitySendMessage MobileNotifier " + method + " " + arg);
-        GameObject notifier = GameObject.Find("MobileNotifier");
-        if (notifier == null)
+        Engine.Post(() =>
         {
-            log("no MobileNotifier object");
-            return;
-        }
-        notifier.SendMessage(method, arg);
+            GameObject notifier = GameObject.Find("MobileNotifier");
+            if (notifier == null)
+            {
+                log("no MobileNotifier object");
+                return;
+            }
+            notifier.SendMessage(method, arg);
+        });
     }
 
     private static long now()

@@ -98,6 +98,7 @@ public class PlayJobTests
 		Assert.Contains("label UI_WND_IN_GAME/points/label \"105\"", miss);
 		Assert.Contains("Sound: aww", Since(host, mark));
 		Assert.DoesNotContain("saveBestScore", Since(host, mark));
+		Assert.DoesNotContain("Assertion failed", host.Log);
 
 		winds.Add(Host.Wind(host.Toss().Screen()));
 		Assert.True(winds.Distinct().Count() >= 3, "the wind arrow stayed put: " + string.Join(", ", winds));

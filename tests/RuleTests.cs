@@ -56,6 +56,9 @@ public class RuleTests
 		Assert.False(sequence.isDone());
 		Assert.Equal("d", Steps(1, () => sequence.update(0.5f)));
 		Assert.True(sequence.isDone());
+		sequence.addAction(Lua(0.5f, "i"));
+		sequence.addAction(new ObjectActions.SleepAction(0f));
+		Assert.False(sequence.isDone());
 
 		split.addAction(Lua(0.5f, "e"));
 		split.addAction(Lua(1f, "f"));

@@ -132,6 +132,13 @@ public class ServiceJobTests
 	[Fact]
 	public void MenuServices_SignInShareLeaderboardMoreGamesRateDeepLinksAndExit()
 	{
+		using (var cancelled = new Host(null, "--sign-in-result", "0"))
+		{
+			string again = cancelled.ToMenu().Send("click UI_WND_MAIN/signin", "wait 0.1", "click UI_WND_MAIN/signin").Screen();
+			Assert.Equal(2, Regex.Matches(cancelled.Log, "Android: showSignInDialog").Count);
+			Assert.Contains("button UI_WND_MAIN/signin\n", again);
+		}
+
 		using var host = new Host();
 		string before = host.ToMenu().Screen();
 		Assert.Contains("button UI_WND_MAIN/signin\n", before);

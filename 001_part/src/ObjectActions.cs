@@ -190,8 +190,7 @@ public class ObjectActions
 			}
 			else
 			{
-				// The linear branch starts from zero rather than m_sourceScale.
-				m_curentScale = Vector3.Lerp(Vector3.zero, m_targetScale, m_progress);
+				m_curentScale = Vector3.Lerp(m_sourceScale, m_targetScale, m_progress);
 			}
 			if (m_act != null)
 				m_act.Run(getType(), getId(), result());
@@ -899,15 +898,19 @@ public class ObjectActions
 		}
 
 		/// <summary>
-		/// Done when empty or when the last queued child reports done, even if earlier children
-		/// have not run yet.
+		/// Done when empty or when every queued child reports done.
 		/// </summary>
 		public override bool isDone()
 		{
 			if (_actions.Count <= 0)
 				return true;
-			_dumyAct = _actions[_actions.Count - 1] as Actions;
-			return _dumyAct.isDone();
+			for (int i = 0; i < _actions.Count; i++)
+			{
+				_dumyAct = _actions[i] as Actions;
+				if (!_dumyAct.isDone())
+					return false;
+			}
+			return true;
 		}
 
 		public override void effect(object obj)

@@ -58,8 +58,8 @@ public class Paper : MonoBehaviour
 	public virtual void SetObject(GameObject obj, int objType)
 	{
 		// Swapping objects destroys the old renderer's GameObject first, so only one paper visual
-		// exists at a time.
-		if (_paperRenderer != null)
+		// exists at a time; the same object again is kept.
+		if (_paperRenderer != null && _paperRenderer.gameObject != obj)
 		{
 			UnityEngine.Object.Destroy(_paperRenderer.gameObject);
 			_paperRenderer = null;

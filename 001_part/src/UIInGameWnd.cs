@@ -239,6 +239,7 @@ using UnityEngine;
 		
 		changeColorBarTexture( m_multiplier );
 		updateColorBarProgress( percentage );
+		_color_bar_scaleY = percentage;
 		showMultiplier(m_multiplier);
 	}
 	

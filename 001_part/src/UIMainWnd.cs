@@ -144,7 +144,9 @@ public class UIMainWnd : MonoBehaviour
 
     public virtual void UpdateView(boolean signIn) {
         this.SetCenterBtnVisible(!signIn, true);
-        this._leaderboardBtn.SetEnabled(signIn);
+        this.setLeaderbtnEnable(signIn);
+        // The sign-in dialog has answered, so the login button takes taps again.
+        this._loginBtn.isEnabled = true;
     }
     
     public virtual void OnClickExit(GameObject obj) {

@@ -1,6 +1,7 @@
 // Stand-in for Unity's player loop (UnityEngine): the scene's objects, the behaviours' lifecycle
-// (Awake, OnEnable, OnDisable, Start, Update, LateUpdate, OnGUI, OnDestroy, found by name) and
-// end-of-frame destruction. The host and the tests drive it with Engine.Frame.
+// (Awake, OnEnable, OnDisable, Start, Update, LateUpdate, OnGUI, OnDestroy, found by name),
+// end-of-frame destruction and the messages the platform posts. The host and the tests drive it
+// with Engine.Frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,14 +15,22 @@ namespace UnityEngine
         private static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
         private static readonly HashSet<Object> dying = new HashSet<Object>(ReferenceEqualityComparer.Instance);
         private static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
+        private static readonly List<Action> posted = new List<Action>();
 
-        /// <summary>One frame: time, input edges, pending Starts, Update, LateUpdate, OnGUI, then the
-        /// destroys that are due. Behaviours added during a frame start in the next one.</summary>
+        /// <summary>Runs the action at the start of the next frame, as the player delivers a message
+        /// that the platform sends it (UnitySendMessage).</summary>
+        public static void Post(Action action) { posted.Add(action); }
+
+        /// <summary>One frame: time, input edges, the posted messages, pending Starts, Update, LateUpdate,
+        /// OnGUI, then the destroys that are due. Behaviours added during a frame start in the next one.</summary>
         public static void Frame(float dt)
         {
             if (Application.quitRequested) return;
             Time.Advance(dt);
             Input.BeginFrame();
+            Action[] due = posted.ToArray();
+            posted.Clear();
+            foreach (Action action in due) action();
             List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
             foreach (GameObject go in scene.ToArray()) behaviours.AddRange(go.Behaviours());
             foreach (MonoBehaviour mb in behaviours)
@@ -58,6 +67,7 @@ namespace UnityEngine
             scene.Clear();
             pendingDestroys.Clear();
             dying.Clear();
+            posted.Clear();
             Time.Reset();
             Input.Reset();
             Application.Reset();
