@@ -10,14 +10,14 @@ public abstract class EvtListener
 		return this.m_event_name;
 	}
 
-	public void setEventName(string paramString)
+	public void setEventName(string eventName)
 	{
-		this.m_event_name = paramString;
+		this.m_event_name = eventName;
 	}
 
 	protected EvtListener()
 	{
 	}
 
-	public abstract void run(object paramObject);
+	public abstract void run(object payload);
 }
