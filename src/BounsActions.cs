@@ -133,8 +133,8 @@ public class BounsActions : object
 
         // new_score always equals boost_stepps, so the saved score jumps straight to the total
         // needed to fill the current level.
-        var temp = boost_stepps - current_multiplier_score;
-        var new_score = current_multiplier_score + temp;
+        var missing_score = boost_stepps - current_multiplier_score;
+        var new_score = current_multiplier_score + missing_score;
         var new_multiplier = current_multiplier + 1;
 
         Scores.saveMultiplierScore(new_score, levelId);
