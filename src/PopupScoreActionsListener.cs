@@ -40,11 +40,11 @@ public class PopupScoreActionsListener : ActionListener {
 			Vector3 offset = ((Vector3)(obj));
 			popupScoreLabel.gameObject.transform.localPosition = _moveOffSourcePos + offset;
 		} else if (actType == 6) {
-			UIWidget score = popupScoreLabel;
-			float alpha = ((float)(Utils.UnboxSingle(obj)));
-			Color color = score.color;
+			UIWidget widget = popupScoreLabel;
+			float alpha = Utils.UnboxSingle(obj);
+			Color color = widget.color;
 			color.a = alpha;
-			score.color = color;
+			widget.color = color;
 		} else if (actType == 7) {
 			Vector3 pos = ((Vector3)(obj));
 			popupScoreLabel.gameObject.transform.localPosition = pos;
