@@ -23,8 +23,8 @@ public class RestartActionsListener : ActionListener
 	{
 		if (actType == 5)
 		{
-			Vector3 vector = (Vector3)obj;
-			_paperObject.transform.localPosition = _moveOffSourcePos + vector;
+			Vector3 offset = (Vector3)obj;
+			_paperObject.transform.localPosition = _moveOffSourcePos + offset;
 		}
 	}
 }
