@@ -122,7 +122,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 0;
+			return (int)Action_Type.Rotate;
 		}
 
 		/// <summary>
@@ -214,7 +214,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 1;
+			return (int)Action_Type.Scale;
 		}
 
 		public override void reset()
@@ -266,7 +266,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 4;
+			return (int)Action_Type.Sleep;
 		}
 
 		public override void reset()
@@ -348,7 +348,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 5;
+			return (int)Action_Type.MoveOffset;
 		}
 
 		public override void reset()
@@ -423,7 +423,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 6;
+			return (int)Action_Type.Alpha;
 		}
 
 		public override void reset()
@@ -509,7 +509,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 7;
+			return (int)Action_Type.Move;
 		}
 
 		public override void reset()
@@ -566,7 +566,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 8;
+			return (int)Action_Type.Destroy;
 		}
 
 		public override void reset()
@@ -634,7 +634,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 9;
+			return (int)Action_Type.Lua;
 		}
 
 		public override void reset()
@@ -728,7 +728,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 10;
+			return (int)Action_Type.LuaAlpha;
 		}
 
 		public override void reset()
@@ -796,7 +796,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 11;
+			return (int)Action_Type.Loop;
 		}
 
 		public override void addAction(Actions act)
@@ -855,7 +855,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 12;
+			return (int)Action_Type.W3;
 		}
 
 		public override void reset()
@@ -941,7 +941,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 2;
+			return (int)Action_Type.Sequence;
 		}
 
 		public override void reset()
@@ -1020,7 +1020,7 @@ public class ObjectActions
 
 		public override int getType()
 		{
-			return 3;
+			return (int)Action_Type.Split;
 		}
 
 		public override void reset()
