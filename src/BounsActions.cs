@@ -162,7 +162,7 @@ public class BounsActions : object
         /// </summary>
         public override void Run(int actType, int actId, System.Object obj)
         {
-            if (actType == 1) {
+            if (actType == (int)ObjectActions.Action_Type.Scale) {
                 Vector3 curScale = (Vector3)obj;
                 GameObject basket = m_BA.GetBouns(BA_Basket); 
                 basket.transform.localScale = curScale;

@@ -14,7 +14,7 @@ public class PaperPointsActionsListener : ActionListener {
 	
 	public override void Run(int actType, int actId, object obj) {
 		// Only scale actions are handled; other actTypes are ignored.
-		if (actType == 1) {
+		if (actType == (int)ObjectActions.Action_Type.Scale) {
 			Vector3 scale = ((Vector3)(obj));
 			_paperRoot.transform.localScale = scale;
 		}

@@ -16,7 +16,7 @@ public class PointsHolderActionsListener : ActionListener {
 	}
 	
 	public override void Run(int actType, int actId, object obj) {
-		if (actType == 1) {
+		if (actType == (int)ObjectActions.Action_Type.Scale) {
 			Vector3 scale = ((Vector3)(obj));
 			Vector3 new_scale = pointHolder.transform.localScale;
 			// Only x is scaled, as a multiple of the default width; y and z keep their current

@@ -22,14 +22,14 @@ public class PopupScoreActionsListener : ActionListener {
 	/// obj must box the matching type.
 	/// </summary>
 	public override void Run(int actType, int actId, object obj) {
-		if (actType == 1) {
+		if (actType == (int)ObjectActions.Action_Type.Scale) {
 			Vector3 scale = ((Vector3)(obj));
 			// Scale is relative to the default popup size; for example 1.5 with a default of 20
 			// gives 30.
 			scale.x = scale.x * UIWndConfigs.Popup_Score_Default_Size;
 			scale.y = scale.y * UIWndConfigs.Popup_Score_Default_Size;
 			popupScoreLabel.gameObject.transform.localScale = scale;
-		} else if (actType == 5) {
+		} else if (actType == (int)ObjectActions.Action_Type.MoveOffset) {
 			// The start position is captured once per new actId, so every step of one move adds
 			// its offset to the same origin instead of stacking up.
 			if (_lastMoveOffId != actId) {
@@ -39,16 +39,16 @@ public class PopupScoreActionsListener : ActionListener {
 			
 			Vector3 offset = ((Vector3)(obj));
 			popupScoreLabel.gameObject.transform.localPosition = _moveOffSourcePos + offset;
-		} else if (actType == 6) {
+		} else if (actType == (int)ObjectActions.Action_Type.Alpha) {
 			UIWidget widget = popupScoreLabel;
 			float alpha = Utils.UnboxSingle(obj);
 			Color color = widget.color;
 			color.a = alpha;
 			widget.color = color;
-		} else if (actType == 7) {
+		} else if (actType == (int)ObjectActions.Action_Type.Move) {
 			Vector3 pos = ((Vector3)(obj));
 			popupScoreLabel.gameObject.transform.localPosition = pos;
-		} else if (actType == 8) {
+		} else if (actType == (int)ObjectActions.Action_Type.Destroy) {
 			popupScoreLabel.enabled = false;
 		}
 		

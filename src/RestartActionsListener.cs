@@ -21,7 +21,7 @@ public class RestartActionsListener : ActionListener
 	/// </summary>
 	public override void Run(int actType, int actId, object obj)
 	{
-		if (actType == 5)
+		if (actType == (int)ObjectActions.Action_Type.MoveOffset)
 		{
 			Vector3 offset = (Vector3)obj;
 			_paperObject.transform.localPosition = _moveOffSourcePos + offset;
