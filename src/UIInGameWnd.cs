@@ -233,9 +233,9 @@ using UnityEngine;
 	private void resetScore(int score, int mulScore){
 		updateScoreValue(score);
 		m_multiplier_score = mulScore;
-		UnityScript.Lang.Array m_mul = (UnityScript.Lang.Array)(System.Array)multiplierFromScore();
-		m_multiplier = System.Convert.ToInt32(m_mul[0]);
-		float percentage = System.Convert.ToSingle(m_mul[1]);
+		UnityScript.Lang.Array multiplier_info = (UnityScript.Lang.Array)(System.Array)multiplierFromScore();
+		m_multiplier = System.Convert.ToInt32(multiplier_info[0]);
+		float percentage = System.Convert.ToSingle(multiplier_info[1]);
 		
 		changeColorBarTexture( m_multiplier );
 		updateColorBarProgress( percentage );
@@ -256,7 +256,7 @@ using UnityEngine;
 		
 		int prev_multiplier = m_multiplier;
 		
-		UnityScript.Lang.Array m_mul = null;
+		UnityScript.Lang.Array multiplier_info = null;
 		
 		if(score == 0){		// lost score
 			if (m_multiplier != 0)
@@ -273,20 +273,20 @@ using UnityEngine;
 			m_multiplier_score = 0;
 		}
 		else{
-			// The multiplier is derived from the streak counter. m_mul[0] is the level and
-			// m_mul[1] is the fill fraction within it.
+			// The multiplier is derived from the streak counter. multiplier_info[0] is the level
+			// and multiplier_info[1] is the fill fraction within it.
 			m_multiplier_score++;
-			m_mul = (UnityScript.Lang.Array)(System.Array)multiplierFromScore();
-			int _m = System.Convert.ToInt32(m_mul[0]);
-			float progress = System.Convert.ToSingle(m_mul[ 1 ]);
+			multiplier_info = (UnityScript.Lang.Array)(System.Array)multiplierFromScore();
+			int reached_multiplier = System.Convert.ToInt32(multiplier_info[0]);
+			float progress = System.Convert.ToSingle(multiplier_info[ 1 ]);
 			
 			// On level-up the bar fills to 1.0 in the new colour, then drains to 0 for the next
 			// level. It is left full at the top level.
-			if(m_multiplier != _m){
-				changeColorBarTexture(_m);
+			if(m_multiplier != reached_multiplier){
+				changeColorBarTexture(reached_multiplier);
 				_colorScaleActions.addAction( new ObjectActions.ScaleAction(0.333f, _color_bar_actionType, new Vector3(1.0f, _color_bar_scaleY, 1.0f), new Vector3(1.0f, 1.0f, 1.0f)) );
 				
-				if(_m < UIWndConfigs.MULTIPLIERS.Length-1 )
+				if(reached_multiplier < UIWndConfigs.MULTIPLIERS.Length-1 )
 					_colorScaleActions.addAction( new ObjectActions.ScaleAction(0.333f, _color_bar_actionType, new Vector3(1.0f, 1.0f, 1.0f), new Vector3(1.0f, 0.0f, 1.0f)) );
 			}
 			else{
@@ -311,7 +311,7 @@ using UnityEngine;
 			showPopupScore( new Vector3( ballpos.x - _popup_score_default_offsetX,  ballpos.y, 1.0f), m_multiplier, text );
 			//--------------------------
 
-			m_multiplier = _m;
+			m_multiplier = reached_multiplier;
 			// The shockwave is indexed by the level being left, so a 2-to-3 change plays slot 2.
 			if(m_multiplier != prev_multiplier){
 				activeMultiplierShockwave(prev_multiplier);
