@@ -303,12 +303,11 @@ using UnityEngine;
 			
 			Scores.savePoints(Scores.readPoints() + pointsCount, pointsCount);
 			
-			v3f ballpos = level.m_info.basket.pos;
-			string text = "+" + pointsCount;
+			v3f basket_pos = level.m_info.basket.pos;
 
 			// The popup colour also uses the previous multiplier. m_multiplier is reassigned only
 			// after this.
-			showPopupScore( new Vector3( ballpos.x - _popup_score_default_offsetX,  ballpos.y, 1.0f), m_multiplier, text );
+			showPopupScore( new Vector3( basket_pos.x - _popup_score_default_offsetX,  basket_pos.y, 1.0f), m_multiplier, "+" + pointsCount );
 			//--------------------------
 
 			m_multiplier = reached_multiplier;
