@@ -155,26 +155,26 @@ using UnityEngine;
 		UIWndConfigs.EnalbeGameObjects(en_elems, UIWndConfigs.CurLanguage==UI_Language.English);
 		UIWndConfigs.EnalbeGameObjects(cn_elems, UIWndConfigs.CurLanguage == UI_Language.Chinese);
 		
-		Vector3 v = Vector3.zero;
+		Vector3 position = Vector3.zero;
 		// Label x positions differ per language, since the English and Chinese caption elements
 		// have different widths.
 		if(UIWndConfigs.CurLanguage == UI_Language.English)
 		{
-			v = _bese_score.transform.localPosition;
-			v.x = -115f;
-			_bese_score.transform.localPosition = v;
-			v = _cur_score.transform.localPosition;
-			v.x = -100f;
-			_cur_score.transform.localPosition = v;
+			position = _bese_score.transform.localPosition;
+			position.x = -115f;
+			_bese_score.transform.localPosition = position;
+			position = _cur_score.transform.localPosition;
+			position.x = -100f;
+			_cur_score.transform.localPosition = position;
 		}
 		else
 		{
-			v = _bese_score.transform.localPosition;
-			v.x = -91f;
-			_bese_score.transform.localPosition = v;
-			v = _cur_score.transform.localPosition;
-			v.x = -91f;
-			_cur_score.transform.localPosition = v;
+			position = _bese_score.transform.localPosition;
+			position.x = -91f;
+			_bese_score.transform.localPosition = position;
+			position = _cur_score.transform.localPosition;
+			position.x = -91f;
+			_cur_score.transform.localPosition = position;
 		}
 		
 		initMultiplierTweenerArray();
