@@ -664,19 +664,19 @@ using UnityEngine;
 			_flash_line.addAction(new ObjectActions.LuaAction(0.1f, _lua, i));
 		}
 		
-		int v = 12;
-		_dot = getDotPath(v);
+		int last_index = 12;
+		_dot = getDotPath(last_index);
 		if(_dot != null)
 		{
 			_lua = new Callable(args => {
 				changeDotColor(System.Convert.ToInt32(args[0]), new Color(1,1,1,1));
 			});
-			_flash_line.addAction(new ObjectActions.LuaAction(0.0001f, _lua, v));
+			_flash_line.addAction(new ObjectActions.LuaAction(0.0001f, _lua, last_index));
 			
 			_lua = new Callable(args => {
 				changeDotColor(System.Convert.ToInt32(args[0]), new Color(1,1,1,0.2f));
 			});
-			_flash_line.addAction(new ObjectActions.LuaAction(0.35f, _lua, v));
+			_flash_line.addAction(new ObjectActions.LuaAction(0.35f, _lua, last_index));
 		}
 		
 		
