@@ -735,9 +735,9 @@ using UnityEngine;
 		float disX = Level.WIND_POWER * windSpeed / Level.MAX_WIND;
 		
 		float cos = (level.m_info.basket.pos.x - Level.BALL_START_POS.x - disX)/Level.BALL_CURVE;
-		float degree = Mathf.Acos(cos);
+		float radians = Mathf.Acos(cos);
 		
-		_path_dot.transform.parent.localRotation = Quaternion.Euler( 0, 0, 180 * degree / 3.1415927f - 90);
+		_path_dot.transform.parent.localRotation = Quaternion.Euler( 0, 0, 180 * radians / Mathf.PI - 90);
 	}
 	
 	/// <summary>
