@@ -501,10 +501,10 @@ using UnityEngine;
 	{
 		ObjectActions.SplitAction _actions = new ObjectActions.SplitAction();
 
-		ObjectActions.SequenceAction _split = new ObjectActions.SequenceAction();
-		_split.addAction(new ObjectActions.ScaleAction(0.15f, iTween.EaseType.easeOutQuad, Vector3.one, new Vector3(1.4f, 1.4f, 1.0f), _paper_points_act_listener));
-		_split.addAction(new ObjectActions.ScaleAction(0.15f, iTween.EaseType.easeOutQuad, new Vector3(1.4f, 1.4f, 1.0f), new Vector3(1.0f, 1.0f, 1.0f), _paper_points_act_listener));
-		_actions.addAction(_split);
+		ObjectActions.SequenceAction _bounce = new ObjectActions.SequenceAction();
+		_bounce.addAction(new ObjectActions.ScaleAction(0.15f, iTween.EaseType.easeOutQuad, Vector3.one, new Vector3(1.4f, 1.4f, 1.0f), _paper_points_act_listener));
+		_bounce.addAction(new ObjectActions.ScaleAction(0.15f, iTween.EaseType.easeOutQuad, new Vector3(1.4f, 1.4f, 1.0f), new Vector3(1.0f, 1.0f, 1.0f), _paper_points_act_listener));
+		_actions.addAction(_bounce);
 		
 	
 		float prev = _displayed_points;
