@@ -118,10 +118,10 @@ public class Paper : MonoBehaviour
 		_clipTime += Time.deltaTime * (float)_fps;
 		// Clip time advances at _fps frames per second and wraps over the frame count; at 16 fps
 		// and 8 frames, 1.25 s gives frame 20 % 8 = 4.
-		int num = (int)((_clipTime + (float)_loopStart) % (float)_frameCount);
+		int frame = (int)((_clipTime + (float)_loopStart) % (float)_frameCount);
 		if ((bool)paperAmin_)
 		{
-			paperAmin_.UpdateFrame(num);
+			paperAmin_.UpdateFrame(frame);
 		}
 	}
 
@@ -181,14 +181,14 @@ public class Paper : MonoBehaviour
 			}
 			if (ThrowObjDefs.object_info[_paperType].isMeshObj)
 			{
-				Vector3 vector = ThrowObjDefs.object_info[_paperType].rotation;
+				Vector3 rotation = ThrowObjDefs.object_info[_paperType].rotation;
 				// A zero rotation in the object table means no own spin, so the default spin is
 				// used.
-				if (vector.Equals(Vector3.zero))
+				if (rotation.Equals(Vector3.zero))
 				{
-					vector = _defaultRotation;
+					rotation = _defaultRotation;
 				}
-				_rotateAct = new ObjectActions.RotateAction(Level.BALL_DUR, iTween.EaseType.easeOutQuad, vector);
+				_rotateAct = new ObjectActions.RotateAction(Level.BALL_DUR, iTween.EaseType.easeOutQuad, rotation);
 			}
 			GameManager.GetSingleton().GetSceneManager().OnStartFlight();
 		}
@@ -201,22 +201,22 @@ public class Paper : MonoBehaviour
 
 	public virtual void updatePositionFromData()
 	{
-		float num = 0f;
+		float depthOffset = 0f;
 		// The depth offset is added only once the ball is past the basket or has landed, so it
 		// shows behind the basket.
 		if (curLevel.m_ball_pos.z > curLevel.m_info.basket.pos.z || curLevel.isOnLand())
 		{
-			num = ThrowObjDefs.object_info[_paperType].distance_added;
+			depthOffset = ThrowObjDefs.object_info[_paperType].distance_added;
 		}
-		Vector3 vector = new Vector3(curLevel.m_ball_pos.x, curLevel.m_ball_pos.y, curLevel.m_ball_pos.z + num);
+		Vector3 position = new Vector3(curLevel.m_ball_pos.x, curLevel.m_ball_pos.y, curLevel.m_ball_pos.z + depthOffset);
 		// Horizontal distance from x = 160 is scaled by the level factor: with factor 0.5, x = 200
 		// becomes 180.
-		vector.x = 160f + (vector.x - 160f) * curLevel.m_ball_x_mod;
-		base.transform.position = vector;
-		float num2 = curLevel.ballScale();
+		position.x = 160f + (position.x - 160f) * curLevel.m_ball_x_mod;
+		base.transform.position = position;
+		float scale = curLevel.ballScale();
 		// Scale is kept at or above this floor so a distant ball stays visible.
-		num2 = Math.Max(num2, 0.03488372f);
-		base.transform.localScale = new Vector3(num2, num2, num2);
+		scale = Math.Max(scale, 0.03488372f);
+		base.transform.localScale = new Vector3(scale, scale, scale);
 	}
 
 	public virtual void Restart(Vector3 pos)
@@ -231,14 +231,14 @@ public class Paper : MonoBehaviour
 		paper.prepareInput();
 		_newBallActionArray.Clear();
 		RestartActionsListener restartActionsListener = new RestartActionsListener(this.gameObject);
-		Actions item = new ObjectActions.MoveOffsetAction(0.3f, iTween.EaseType.easeOutQuad, new Vector3(0f, 150f, 0f), restartActionsListener);
-		_newBallActionArray.Add(item);
-		item = new ObjectActions.LuaAction(0.0001f, new CallableAction(delegate
+		Actions action = new ObjectActions.MoveOffsetAction(0.3f, iTween.EaseType.easeOutQuad, new Vector3(0f, 150f, 0f), restartActionsListener);
+		_newBallActionArray.Add(action);
+		action = new ObjectActions.LuaAction(0.0001f, new CallableAction(delegate
 		{
 			Paper paper2 = this;
 			paper2.prepareThrow();
 		}));
-		_newBallActionArray.Add(item);
+		_newBallActionArray.Add(action);
 	}
 
 	public virtual bool IsReady()
@@ -328,13 +328,13 @@ public class Paper : MonoBehaviour
 
 	public virtual void createTestObj(GameObject rootObj)
 	{
-		GameObject gameObject = new GameObject("test");
-		gameObject.transform.parent = rootObj.transform;
-		gameObject.transform.localPosition = Vector3.zero;
-		MeshFilter meshFilter = (MeshFilter)gameObject.AddComponent(typeof(MeshFilter));
+		GameObject testObj = new GameObject("test");
+		testObj.transform.parent = rootObj.transform;
+		testObj.transform.localPosition = Vector3.zero;
+		MeshFilter meshFilter = (MeshFilter)testObj.AddComponent(typeof(MeshFilter));
 		Vector2[] shape = ShapeUnit.generateShape(70, 70, 7);
 		meshFilter.mesh = ShapeUnit.createMeshFromShape(50, true, 1, new Vector3(160f, 32f, 0f), shape);
-		MeshCollider meshCollider = (MeshCollider)gameObject.AddComponent(typeof(MeshCollider));
+		MeshCollider meshCollider = (MeshCollider)testObj.AddComponent(typeof(MeshCollider));
 		meshCollider.sharedMesh = meshFilter.mesh;
 		meshCollider.convex = true;
 	}
