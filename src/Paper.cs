@@ -127,13 +127,12 @@ public class Paper : MonoBehaviour
 
 	public virtual void Update()
 	{
-		Paper paper = this;
 		if (_is_throwing)
 		{
 			curLevel.update(Time.deltaTime);
 			if (curLevel.isTossing())
 			{
-				paper.UpdateAminFrame();
+				UpdateAminFrame();
 			}
 			if (curLevel.isOnLand() && (bool)paperAmin_)
 			{
@@ -221,22 +220,20 @@ public class Paper : MonoBehaviour
 
 	public virtual void Restart(Vector3 pos)
 	{
-		Paper paper = this;
 		// The ball is placed 150 units low and then slid up by the same 150 over 0.3 s; the
 		// follow-up action then marks it ready, so input is refused until the slide ends.
 		this.gameObject.transform.localPosition = new Vector3(pos.x, pos.y - 150f, pos.z);
 		this.gameObject.transform.localScale = Vector3.one;
 		_ready_to_throw = false;
 		_is_throwing = false;
-		paper.prepareInput();
+		prepareInput();
 		_newBallActionArray.Clear();
 		RestartActionsListener restartActionsListener = new RestartActionsListener(this.gameObject);
 		Actions action = new ObjectActions.MoveOffsetAction(0.3f, iTween.EaseType.easeOutQuad, new Vector3(0f, 150f, 0f), restartActionsListener);
 		_newBallActionArray.Add(action);
 		action = new ObjectActions.LuaAction(0.0001f, new CallableAction(delegate
 		{
-			Paper paper2 = this;
-			paper2.prepareThrow();
+			prepareThrow();
 		}));
 		_newBallActionArray.Add(action);
 	}
@@ -268,8 +265,7 @@ public class Paper : MonoBehaviour
 
 	public virtual void setRewindBall(bool bounce)
 	{
-		v3f location = curLevel.m_location;
-		_rewind_ball.prep(location, Level.BALL_DUR, curLevel.m_g_up, curLevel.m_g_down, curLevel.m_velocity, curLevel.m_info.basket.distance, bounce);
+		_rewind_ball.prep(curLevel.m_location, Level.BALL_DUR, curLevel.m_g_up, curLevel.m_g_down, curLevel.m_velocity, curLevel.m_info.basket.distance, bounce);
 	}
 
 	public virtual void setRewindStartPos(v3f pos, GameObject obj, PaperAmin pa, int ballType)
@@ -280,12 +276,12 @@ public class Paper : MonoBehaviour
 
 	public virtual object[] startRewind()
 	{
-		object obj;
+		object[] result;
 		// One rewind per turn, and never during a flight; on refusal a single false element is
 		// returned, otherwise a 1f flag plus the previous wind values.
 		if (_is_throwing || !curLevel.m_has_one_shot)
 		{
-			obj = new object[1] { false };
+			result = new object[1] { false };
 		}
 		else
 		{
@@ -294,14 +290,14 @@ public class Paper : MonoBehaviour
 			// conditions.
 			curLevel.setWind(curLevel.m_last_wind_accel_rate, curLevel.m_last_active_wind);
 			_rewind_ball.activate();
-			obj = new object[3]
+			result = new object[3]
 			{
 				1f,
 				curLevel.m_last_wind_accel_rate,
 				curLevel.m_last_active_wind
 			};
 		}
-		return (object[])obj;
+		return result;
 	}
 
 	public virtual bool isThrowing()
