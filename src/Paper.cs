@@ -303,7 +303,7 @@ public class Paper : MonoBehaviour
 	public virtual bool isThrowing()
 	{
 		// Returns true while a throw is in flight or a rewind is running.
-		return ((!_is_throwing) ? (!RuntimeServices.EqualityOperator(_rewind_ball, null) && _rewind_ball.isRunning()) : true) ? true : false;
+		return _is_throwing || (!RuntimeServices.EqualityOperator(_rewind_ball, null) && _rewind_ball.isRunning());
 	}
 
 	public virtual void slideBallDown()
