@@ -173,7 +173,7 @@ public class Level
         return 1.0f - this.m_info.basket.distance / (3.0f + this.m_info.basket.distance);
     }
 
-    public void update(float paramFloat)
+    public void update(float dt)
     {
         // Nothing moves while waiting for or reading a swipe.
         if (m_state == Level.State.NONE || m_state == Level.State.INPUT)
@@ -183,65 +183,63 @@ public class Level
         {
             float last_ball_time = this.m_ball_time;
 
-            this.m_ball_time = paramFloat + m_ball_time;
+            this.m_ball_time = dt + m_ball_time;
             this.m_ball_x_mod = 1.0f;
-            this.m_arrow_time = ((paramFloat + this.m_arrow_time) % 3.0f);
+            this.m_arrow_time = ((dt + this.m_arrow_time) % 3.0f);
             if (CONST_ROT != float.MaxValue)
                 this.m_arrow_rot = CONST_ROT;
-            float localfloat = this.m_ball_time / BALL_DUR;
+            float progress = this.m_ball_time / BALL_DUR;
 
             // Clamps the last frame to the end point and marks the flight over, so the landing
             // logic below runs exactly once.
-            if (localfloat >= 1.0f)
+            if (progress >= 1.0f)
             {
-                localfloat = 1.0f;
+                progress = 1.0f;
                 this.m_ball_time = -1.0f;
             }
             v3f old_ball_pos = new v3f(this.m_ball_pos);
-            float c = 2.0f * (localfloat - 0.5f);
-            float y;
-            float z = 2.0f * localfloat - 1.0f;
-            this.m_ball_x_mod = 1.0f + -0.1f * (1.0f - z * z);
+            float heightT = 2.0f * (progress - 0.5f);
+            float sideOffset;
+            float xModT = 2.0f * progress - 1.0f;
+            this.m_ball_x_mod = 1.0f + -0.1f * (1.0f - xModT * xModT);
 
-            float f3 = m_info.basket.pos.y + m_defaultHeightOffset - 0.0f;
-            float f4 = (this.m_info.toss_height != 0) ? this.m_info.toss_height : DEFAULT_TOSS_HEIGHT;
+            float rimY = m_info.basket.pos.y + m_defaultHeightOffset - 0.0f;
+            float tossHeight = (this.m_info.toss_height != 0) ? this.m_info.toss_height : DEFAULT_TOSS_HEIGHT;
 
             // When mid and end curves share a sign the sideways offset grows linearly; otherwise
             // the two parabolic branches below are used.
-            y = localfloat * (m_ball_mid + m_ball_end);
-            int i = 0;
+            sideOffset = progress * (m_ball_mid + m_ball_end);
+            int sameSign = 0;
             if (((m_ball_mid > 0.0f) && (m_ball_end > 0.0f)) ||
                 ((m_ball_mid < 0.0f) && (m_ball_end < 0.0f)))
             {
-                i = 1;
+                sameSign = 1;
             }
-            if (localfloat < 0.5f)
+            if (progress < 0.5f)
             {
                 this.m_ball_x_mod = 0.9f;
-                if (i == 0)
+                if (sameSign == 0)
                 {
-                    float t2 = 2.0f * localfloat - 1.0f;
-                    y = (1.0f - t2 * t2) * m_ball_mid;
+                    float curveT = 2.0f * progress - 1.0f;
+                    sideOffset = (1.0f - curveT * curveT) * m_ball_mid;
                 }
-                this.m_ball_pos.x = 160f + y;
-                this.m_ball_pos.z = 0.01f + localfloat * m_info.basket.distance;
-                float localfloat7 = 1f - c * c;
-                // Height rises from 32 on a parabola peaking at localfloat 0.5 with value f3 + f4,
+                this.m_ball_pos.x = 160f + sideOffset;
+                this.m_ball_pos.z = 0.01f + progress * m_info.basket.distance;
+                float arc = 1f - heightT * heightT;
+                // Height rises from 32 on a parabola peaking at progress 0.5 with value rimY + tossHeight,
                 // which matches the start of the second half, so the path has no jump.
-                float f9 = 32f + localfloat7 * (f4 + (f3 - 32f));
-                this.m_ball_pos.y = f9;
+                this.m_ball_pos.y = 32f + arc * (tossHeight + (rimY - 32f));
             }
             else
             {
-                float f5 = f3 + f4 * (1f - c * c);
-                this.m_ball_pos.y = f5;
-                if (i == 0)
+                this.m_ball_pos.y = rimY + tossHeight * (1f - heightT * heightT);
+                if (sameSign == 0)
                 {
-                    float t1 = 2.0f* (localfloat - 0.5f);
-                    y = m_ball_mid + m_ball_end - (1.0f - t1 * t1) * m_ball_end;
+                    float curveT = 2.0f* (progress - 0.5f);
+                    sideOffset = m_ball_mid + m_ball_end - (1.0f - curveT * curveT) * m_ball_end;
                 }
-                this.m_ball_pos.x = 160f + y;
-                this.m_ball_pos.z = 0.01f + localfloat * this.m_info.basket.distance;
+                this.m_ball_pos.x = 160f + sideOffset;
+                this.m_ball_pos.z = 0.01f + progress * this.m_info.basket.distance;
             }
             this.m_ball_dir = this.m_ball_pos.minus(old_ball_pos);
 
@@ -253,7 +251,7 @@ public class Level
 
             // Integrates the velocity-based location alongside the closed-form position; the
             // position above is what scoring uses.
-            this.updatePosByVlocity(paramFloat);
+            this.updatePosByVlocity(dt);
             if (this.m_ball_time < 0.0f)
             {
                 dbType = Level.DestroyBehaviour.DO_NOTHING;
@@ -290,50 +288,50 @@ public class Level
                     rightSide = 1;
                 }
                 int popSize = 4;
-                v3f[] v3fs = new v3f[POP_ANIMATION_COUNT];
-                float localfloat14 = popSize * scale;
+                v3f[] frames = new v3f[POP_ANIMATION_COUNT];
+                float popScale = popSize * scale;
                 for (int n = 0; n < POP_ANIMATION_COUNT; n++) {
                     // The pop arc flips sideways so the object bounces off the rim away from or
                     // into the basket depending on where it landed.
                     if (hitRim == 0 || hitRim != 0 && (inBasket == 1 && rightSide == 1 || inBasket == 0 && rightSide == 0)) {
-                        v3fs[n] = new v3f(localfloat14 * POP_ANIMATION[n].x, localfloat14 
+                        frames[n] = new v3f(popScale * POP_ANIMATION[n].x, popScale 
                             * POP_ANIMATION[n].y, 0.0f).plus(this.m_ball_pos);
                     } else {
-                        v3fs[n] = new v3f(localfloat14 * -POP_ANIMATION[n].x, localfloat14 
+                        frames[n] = new v3f(popScale * -POP_ANIMATION[n].x, popScale 
                             * POP_ANIMATION[n].y, 0.0f).plus(this.m_ball_pos);
                     }
                 }
                 if (hitRim == 0 || aboveRim == 0) {
-                    v3fs[0] = this.m_ball_pos;
+                    frames[0] = this.m_ball_pos;
                 }
-                Anim localAnim = new Anim();
+                Anim landAnim = new Anim();
 
                 if (hitRim == 0)// Didn't hit anything 
                 {
-                    float y2 = m_info.basket.pos.y - m_info.basket.base_offset;
+                    float floorY = m_info.basket.pos.y - m_info.basket.base_offset;
                     // rimSide is -1 here since there was no rim hit, which mirrors the
                     // extrapolated horizontal drift down to the basket base.
-                    float v = rimSide * (m_ball_dir.x * ((m_ball_pos.y - y2) / m_ball_dir.y));
-                    v3f landPos = new v3f(v + m_ball_pos.x, y2, m_ball_pos.z);
+                    float drift = rimSide * (m_ball_dir.x * ((m_ball_pos.y - floorY) / m_ball_dir.y));
+                    v3f landPos = new v3f(drift + m_ball_pos.x, floorY, m_ball_pos.z);
                     if (inBasket == 1) {
                         landPos.x = m_info.basket.pos.x;
                         this.m_score = (this.m_score + 1);
                     } else {
                         m_score = 0;
                     }
-                    v3fs[1] = landPos;
+                    frames[1] = landPos;
                     // Two frames: a short straight drop from the ball position to landPos.
-                    localAnim = new Anim(v3fs, 2, 0.1666667f);
+                    landAnim = new Anim(frames, 2, 0.1666667f);
                     if (destroy_on_collision)
                     {
                         if (m_score == 0) {
                             dbType = Level.DestroyBehaviour.DESTROY_BEFORE_BOUNCE;
                         } else {
-                            float x = m_ball_pos.x - m_info.basket.pos.x;
-                            float y3 = m_info.basket.half_width * 0.5f;
+                            float centerOffset = m_ball_pos.x - m_info.basket.pos.x;
+                            float edgeLimit = m_info.basket.half_width * 0.5f;
                             // An object that lands near an edge while its wind curve pushed it
                             // outward is treated as hitting the side: the streak is lost.
-                            if (x < -y3 && m_ball_end <= 0.0f || x > y3 && m_ball_end >= 0.0f) {
+                            if (centerOffset < -edgeLimit && m_ball_end <= 0.0f || centerOffset > edgeLimit && m_ball_end >= 0.0f) {
                                 m_score = 0;
                                 dbType = Level.DestroyBehaviour.DESTROY_ON_TOUCH;
                             } else {
@@ -344,15 +342,15 @@ public class Level
                     m_waterSplash = true;
                     if (m_score != 0)
                         playSound(SoundConfig.SN_in);
-                    localAnim.m_simulate = m_info.useItweenSimulate;
+                    landAnim.m_simulate = m_info.useItweenSimulate;
                 } else {
-                    v3fs[1] = new v3f(m_info.basket.pos);
-                    v3fs[1].z = m_ball_pos.z;
-                    v3fs[1].x = m_ball_pos.x;
+                    frames[1] = new v3f(m_info.basket.pos);
+                    frames[1].z = m_ball_pos.z;
+                    frames[1].x = m_ball_pos.x;
                     // This overwrites the frame set just above; the final frame-1 value is the
                     // ball position itself.
-                    v3fs[1] = m_ball_pos;
-                    localAnim = new Anim(v3fs, POP_ANIMATION_COUNT, 0.7f);
+                    frames[1] = m_ball_pos;
+                    landAnim = new Anim(frames, POP_ANIMATION_COUNT, 0.7f);
                     if (inBasket == 1) {
                         m_score = m_score + 1;
                     } else {
@@ -376,7 +374,7 @@ public class Level
                 if (inBasket == 0) {
                     this.m_bounce = true;
                 }
-                this.m_land_anim = localAnim;
+                this.m_land_anim = landAnim;
                 this.m_wait_time = 0.5f;
                 // Remembers this toss's wind so consecutive-shot checks can compare against the
                 // next one.
@@ -384,13 +382,13 @@ public class Level
                 this.m_last_active_wind = m_active_wind;
                 this.m_last_wind_accel_rate = m_wind_accel_rate;
                 // END_FLIGHT carries false only when the object is destroyed on touch.
-                bool br = dbType == Level.DestroyBehaviour.DESTROY_ON_TOUCH? false:true;
-                Evt.getInstance().publish(Evt.END_FLIGHT, br);
+                bool bounce = dbType == Level.DestroyBehaviour.DESTROY_ON_TOUCH? false:true;
+                Evt.getInstance().publish(Evt.END_FLIGHT, bounce);
             }
         }
         else if (!this.m_land_anim.isDone())
         {
-            this.m_ball_pos = this.m_land_anim.get(paramFloat);
+            this.m_ball_pos = this.m_land_anim.get(dt);
             // Destroy-on-touch fires on the first landing frame, before the state switches to
             // LAND.
             if ((this.m_state != Level.State.LAND) && (this.dbType == Level.DestroyBehaviour.DESTROY_ON_TOUCH))
@@ -454,7 +452,7 @@ public class Level
             if (this.m_wait_time > 0.0f)
             {
                 this.m_state = Level.State.WAIT;
-                this.m_wait_time = (this.m_wait_time - paramFloat);
+                this.m_wait_time = (this.m_wait_time - dt);
             }
             else
             {
