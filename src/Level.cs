@@ -468,14 +468,14 @@ public class Level
         }
     }
 
-    public void create(LevelDefs.LevelInfo paramLevelInfo, int score, int bestScore)
+    public void create(LevelDefs.LevelInfo info, int score, int bestScore)
     {
         this.m_score = score;
         this.m_best = bestScore;
         this.m_defaultBasket = 1;
         this.m_ball_time = -1.0f;
         this.m_ball_x_mod = 1.0f;
-        this.m_info = paramLevelInfo;
+        this.m_info = info;
         // Height offset and rim edges scale with m_defaultBasket, so both must be refreshed
         // whenever it changes.
         m_defaultHeightOffset = m_info.basket.height_offset * m_defaultBasket;
@@ -486,8 +486,8 @@ public class Level
         this.m_ball_pos = new v3f(this.m_info.basket.pos.x, 32f, 0.0f);
         this.m_wait_time = 0.0f;
         updateCollision();
-        v2f local_v2f1 = new v2f(0.0f, 56.0f).rotated(Util.radians(this.m_arrow_rot));
-        this.m_arrow_pos = new v3f(local_v2f1.x + this.m_info.basket.pos.x, 32.0f + local_v2f1.y, 0.02f);
+        v2f arrowOffset = new v2f(0.0f, 56.0f).rotated(Util.radians(this.m_arrow_rot));
+        this.m_arrow_pos = new v3f(arrowOffset.x + this.m_info.basket.pos.x, 32.0f + arrowOffset.y, 0.02f);
         setWind();
     }
 
@@ -535,8 +535,8 @@ public class Level
             this.m_swipe_prev_pos = location;
             // Each sample adds its offset from the swipe start, so the average below weights
             // later, farther points more.
-            v2f localv2f = location.minus(this.m_swipe_start_pos);
-            this.m_swipe_accum = this.m_swipe_accum.plus(localv2f);
+            v2f offset = location.minus(this.m_swipe_start_pos);
+            this.m_swipe_accum = this.m_swipe_accum.plus(offset);
             this.m_swipe_count = (this.m_swipe_count + 1);
         }
     }
@@ -551,41 +551,41 @@ public class Level
         if (!object.ReferenceEquals(location, this.m_swipe_prev_pos))
         {
             this.m_swipe_prev_pos = location;
-            v2f localv2f1 = location.minus(this.m_swipe_start_pos);
-            this.m_swipe_accum = this.m_swipe_accum.plus(localv2f1);
+            v2f offset = location.minus(this.m_swipe_start_pos);
+            this.m_swipe_accum = this.m_swipe_accum.plus(offset);
             this.m_swipe_count = (this.m_swipe_count + 1);
         }
-        v2f localv2f3;
+        v2f average;
 
         if (0 < this.m_swipe_count)
-            localv2f3 = this.m_swipe_accum.dividedBy(this.m_swipe_count);
+            average = this.m_swipe_accum.dividedBy(this.m_swipe_count);
         else
-            localv2f3 = new v2f(0.0f, 0.0f);
+            average = new v2f(0.0f, 0.0f);
         // A toss needs an average offset over 50 and a swipe shorter than one second; otherwise
         // input stays open.
-        if ((localv2f3.length() > MIN_SWIPE_DIST) &&
+        if ((average.length() > MIN_SWIPE_DIST) &&
             (Util.getTime() - this.m_swipe_start_time) < MAX_SWIPE_TIME)
         {
-            localv2f3.normalize();
+            average.normalize();
             this.m_ball_time = 0.0f;
-            this.m_arrow_rot = (-(90.0f + Util.degrees(v2f.getNegativeRotation(localv2f3))));
+            this.m_arrow_rot = (-(90.0f + Util.degrees(v2f.getNegativeRotation(average))));
 
             // remember the previous arrow rotation
             this.m_arrow_rot_last = this.m_arrow_rot_cur;
             this.m_arrow_rot_cur = this.m_arrow_rot;
 
-            int i = -1;
-            if (localv2f3.x >= 0.0f)
-                i = 1;
-            this.m_ball_mid = (localv2f3.x * BALL_CURVE);
+            int side = -1;
+            if (average.x >= 0.0f)
+                side = 1;
+            this.m_ball_mid = (average.x * BALL_CURVE);
             float wind_effectiveness = ThrowObjDefs.object_info[this.PaperType].wind_effectiveness;
             // Wind drift grows with speed and object sensitivity: speed 3 and effectiveness 1 give
             // 200*3/6 = 100.
-            float localfloat1 = WIND_POWER * (this.m_wind_accel_rate * wind_effectiveness) / MAX_WIND;
-            int j = -1;
+            float windDrift = WIND_POWER * (this.m_wind_accel_rate * wind_effectiveness) / MAX_WIND;
+            int windSign = -1;
             if (this.m_active_wind == 0)
-                j = 1;
-            this.m_ball_end = localfloat1 * j;
+                windSign = 1;
+            this.m_ball_end = windDrift * windSign;
 
             // magnet effect
             if (this.m_magnet_active)
@@ -593,7 +593,7 @@ public class Level
                 // Magnet picks an end offset that lands the object inside the near rim edge, then
                 // is used up for this toss only.
                 m_ball_end = (m_info.basket.pos.x - BALL_START_POS.x + (m_info.basket.half_width 
-                    - ballMinScale() * 50f) * -i - m_ball_mid);
+                    - ballMinScale() * 50f) * -side - m_ball_mid);
                 this.m_magnet_active = false;
             }
 
@@ -632,36 +632,36 @@ public class Level
         this.m_wind_accel_rate = speed;
         // Scroll targets scale with speed as a fraction of MAX_WIND and flip sign for wind
         // direction 0.
-        float localfloat1 = this.m_wind_accel_rate / MAX_WIND;
+        float speedFraction = this.m_wind_accel_rate / MAX_WIND;
         for(int i = 0; i < 2; i++)
         {
             for (int j = 0; j < 8; j++)
             {
-                LevelDefs.WindAnim localWindAnim = this.m_info.wind[i][j];
+                LevelDefs.WindAnim windAnim = this.m_info.wind[i][j];
                 // Null slots in the level's wind table are skipped.
-                if (localWindAnim != null)
+                if (windAnim != null)
                 {
-                    v2f localv2f = this.m_wind_scroll_target[i][j];
-                    localv2f.x = (localfloat1 * localWindAnim.scroll.x);
-                    localv2f.y = localWindAnim.scroll.y;
+                    v2f target = this.m_wind_scroll_target[i][j];
+                    target.x = (speedFraction * windAnim.scroll.x);
+                    target.y = windAnim.scroll.y;
                     if (this.m_active_wind == 0)
-                        localv2f.x = -localv2f.x;
+                        target.x = -target.x;
                 }
             }
         }
     }
 
-    private Anim createBounceAnim(v3f paramv3f, float paramFloat)
+    private Anim createBounceAnim(v3f pos, float scale)
     {
-        v3f[] arrayOfv3f = new v3f[this.BOUNCE_ANIMATION_COUNT];
+        v3f[] frames = new v3f[this.BOUNCE_ANIMATION_COUNT];
         for (int i = 0; i < this.BOUNCE_ANIMATION_COUNT; i++)
         {
-            float f1 = paramFloat * this.BOUNCE_ANIMATION[i].x + paramv3f.x;
-            float f2 = paramFloat * this.BOUNCE_ANIMATION[i].y + paramv3f.y;
-            float f3 = paramv3f.z;
-            arrayOfv3f[i] = new v3f(f1,f2,f3);
+            float f1 = scale * this.BOUNCE_ANIMATION[i].x + pos.x;
+            float f2 = scale * this.BOUNCE_ANIMATION[i].y + pos.y;
+            float f3 = pos.z;
+            frames[i] = new v3f(f1,f2,f3);
         }
-        return new Anim(arrayOfv3f, this.BOUNCE_ANIMATION_COUNT, 0.125f);
+        return new Anim(frames, this.BOUNCE_ANIMATION_COUNT, 0.125f);
     }
 
     public bool isWaitingInput()
@@ -695,22 +695,22 @@ public class Level
 
     public float getWindSpeed()
     {
-        int i = -1;
+        int sign = -1;
         if (m_active_wind == 0)
         {
-            i = 1;
+            sign = 1;
         }
-        return i * m_wind_accel_rate;
+        return sign * m_wind_accel_rate;
     }
 
-    private int collision(int paramInt1, int paramInt2, float paramFloat)
+    private int collision(int edge, int x, float width)
     {
-        int i = paramInt2 - paramInt1;
+        int offset = x - edge;
         // Returns the signed distance to the edge when within half the width, else the -10000
         // sentinel.
-        if (Math.Abs(i) < paramFloat / 2.0f)
+        if (Math.Abs(offset) < width / 2.0f)
         {
-            return i;
+            return offset;
         }
         return -10000;
     }
