@@ -656,10 +656,7 @@ public class Level
         v3f[] frames = new v3f[this.BOUNCE_ANIMATION_COUNT];
         for (int i = 0; i < this.BOUNCE_ANIMATION_COUNT; i++)
         {
-            float f1 = scale * this.BOUNCE_ANIMATION[i].x + pos.x;
-            float f2 = scale * this.BOUNCE_ANIMATION[i].y + pos.y;
-            float f3 = pos.z;
-            frames[i] = new v3f(f1,f2,f3);
+            frames[i] = new v3f(scale * this.BOUNCE_ANIMATION[i].x + pos.x, scale * this.BOUNCE_ANIMATION[i].y + pos.y, pos.z);
         }
         return new Anim(frames, this.BOUNCE_ANIMATION_COUNT, 0.125f);
     }
