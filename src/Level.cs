@@ -113,7 +113,7 @@ public class Level
     private int m_best;
     private bool m_last_shot_best;
     public int PaperType; // For paper variants
-    private Level.DestroyBehaviour dbType; // For paper variants
+    private Level.DestroyBehaviour m_destroy_behaviour; // For paper variants
     private bool m_waterSplash;
     private bool m_playInSound;
     private float m_defaultHeightOffset;
@@ -254,7 +254,7 @@ public class Level
             this.updatePosByVlocity(dt);
             if (this.m_ball_time < 0.0f)
             {
-                dbType = Level.DestroyBehaviour.DO_NOTHING;
+                m_destroy_behaviour = Level.DestroyBehaviour.DO_NOTHING;
                 m_waterSplash = false; // Don't show water splash if it doesn't go in the basket
                 m_playInSound = false;
                 bool destroy_on_collision = ThrowObjDefs.object_info[this.PaperType].destroy_on_collision;
@@ -325,7 +325,7 @@ public class Level
                     if (destroy_on_collision)
                     {
                         if (m_score == 0) {
-                            dbType = Level.DestroyBehaviour.DESTROY_BEFORE_BOUNCE;
+                            m_destroy_behaviour = Level.DestroyBehaviour.DESTROY_BEFORE_BOUNCE;
                         } else {
                             float centerOffset = m_ball_pos.x - m_info.basket.pos.x;
                             float edgeLimit = m_info.basket.half_width * 0.5f;
@@ -333,9 +333,9 @@ public class Level
                             // outward is treated as hitting the side: the streak is lost.
                             if (centerOffset < -edgeLimit && m_ball_end <= 0.0f || centerOffset > edgeLimit && m_ball_end >= 0.0f) {
                                 m_score = 0;
-                                dbType = Level.DestroyBehaviour.DESTROY_ON_TOUCH;
+                                m_destroy_behaviour = Level.DestroyBehaviour.DESTROY_ON_TOUCH;
                             } else {
-                                dbType = Level.DestroyBehaviour.DESTROY_BEFORE_BOUNCE;
+                                m_destroy_behaviour = Level.DestroyBehaviour.DESTROY_BEFORE_BOUNCE;
                             }
                         }
                     }
@@ -359,7 +359,7 @@ public class Level
 
                     if (destroy_on_collision)
                     {
-                        dbType = Level.DestroyBehaviour.DESTROY_ON_TOUCH;
+                        m_destroy_behaviour = Level.DestroyBehaviour.DESTROY_ON_TOUCH;
                         m_score = 0;
                     } else {
                         m_waterSplash = true;
@@ -382,7 +382,7 @@ public class Level
                 this.m_last_active_wind = m_active_wind;
                 this.m_last_wind_accel_rate = m_wind_accel_rate;
                 // END_FLIGHT carries false only when the object is destroyed on touch.
-                bool bounce = dbType == Level.DestroyBehaviour.DESTROY_ON_TOUCH? false:true;
+                bool bounce = m_destroy_behaviour == Level.DestroyBehaviour.DESTROY_ON_TOUCH? false:true;
                 Evt.getInstance().publish(Evt.END_FLIGHT, bounce);
             }
         }
@@ -391,10 +391,10 @@ public class Level
             this.m_ball_pos = this.m_land_anim.get(dt);
             // Destroy-on-touch fires on the first landing frame, before the state switches to
             // LAND.
-            if ((this.m_state != Level.State.LAND) && (this.dbType == Level.DestroyBehaviour.DESTROY_ON_TOUCH))
+            if ((this.m_state != Level.State.LAND) && (this.m_destroy_behaviour == Level.DestroyBehaviour.DESTROY_ON_TOUCH))
             {
                 Evt.getInstance().publish(Evt.DESTROY_ON_COLLISION, this.m_ball_pos);
-                this.dbType = Level.DestroyBehaviour.DO_NOTHING;
+                this.m_destroy_behaviour = Level.DestroyBehaviour.DO_NOTHING;
                 Evt.getInstance().publish(Evt.PLAY_SOUND_EVENT, SoundConfig.SN_obj_hit);
             }
             this.m_state = Level.State.LAND;
@@ -410,10 +410,10 @@ public class Level
                 Evt.getInstance().publish(Evt.BOUNCE_WATER_SPLASH, this.m_ball_pos);
             }
             this.m_waterSplash = false;
-            if (this.dbType == Level.DestroyBehaviour.DESTROY_BEFORE_BOUNCE)
+            if (this.m_destroy_behaviour == Level.DestroyBehaviour.DESTROY_BEFORE_BOUNCE)
             {
                 Evt.getInstance().publish(Evt.DESTROY_ON_COLLISION, this.m_ball_pos);
-                this.dbType = Level.DestroyBehaviour.DO_NOTHING;
+                this.m_destroy_behaviour = Level.DestroyBehaviour.DO_NOTHING;
                 Evt.getInstance().publish(Evt.PLAY_SOUND_EVENT, SoundConfig.SN_obj_hit);
             }
             playSound(SoundConfig.SN_out);
@@ -421,10 +421,10 @@ public class Level
         }
         else
         {
-            if (this.dbType != Level.DestroyBehaviour.DO_NOTHING)
+            if (this.m_destroy_behaviour != Level.DestroyBehaviour.DO_NOTHING)
             {
                 Evt.getInstance().publish(Evt.DESTROY_ON_COLLISION, this.m_ball_pos);
-                this.dbType = Level.DestroyBehaviour.DO_NOTHING;
+                this.m_destroy_behaviour = Level.DestroyBehaviour.DO_NOTHING;
                 Evt.getInstance().publish(Evt.PLAY_SOUND_EVENT, SoundConfig.SN_obj_hit);
             }
 
