@@ -25,7 +25,7 @@ public class MobileNotifier : MonoBehaviour
         int cnt = UnityBuiltins.parseInt(count);
         // Second argument is the amount just added: 1200 held plus "50" saves 1250 and 50.
         Scores.savePoints(Scores.readPoints() + cnt, cnt);
-        if (GameManager.GetSingleton().GetGameStatue() == 3)
+        if (GameManager.GetSingleton().GetGameStatue() == (int)Game_Status.PlayLevel)
         {
             var wnd = UIManager.GetInstance().GetWindowClass(UIWndConfigs.In_Game_Window, typeof(UIInGameWnd)) as UIInGameWnd;
             if (wnd != null && wnd.gameObject.active)
@@ -42,7 +42,7 @@ public class MobileNotifier : MonoBehaviour
 
     public virtual void SaveImmediately(string dumy)
     {
-        if (GameManager.GetSingleton().GetGameStatue() == 3)
+        if (GameManager.GetSingleton().GetGameStatue() == (int)Game_Status.PlayLevel)
         {
             PlayerPrefs.Save();
         }
