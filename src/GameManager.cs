@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using UnityEngine;
 using UnityScript.Lang;
 
@@ -260,7 +259,7 @@ public class GameManager : MonoBehaviour
 
     private void initStartActions()
     {
-        ((CollectionBase)_startActions).Clear();
+        _startActions.Clear();
         // Startup order: build level 0, destroy that scene, then show the main menu.
         CallableAction fact = new CallableAction(CreateDefaultLevel);
         ObjectActions.LuaAction ac = new ObjectActions.LuaAction(0.2f, fact);
