@@ -31,7 +31,7 @@ public class GameEvtListener : object
         public override void run(System.Object paramObject) 
         {
             var level = GameManager.GetSingleton().GetCurLevelId();
-            var score = ((int)(RuntimeServices.UnboxInt32(paramObject)));
+            var score = RuntimeServices.UnboxInt32(paramObject);
 
             Scores.saveBest(score, level);
 
@@ -53,7 +53,7 @@ public class GameEvtListener : object
         public override void run(System.Object paramObject) 
         {
             var level = GameManager.GetSingleton().GetCurLevelId();
-            var score = ((int)(RuntimeServices.UnboxInt32(paramObject)));
+            var score = RuntimeServices.UnboxInt32(paramObject);
 
             Scores.saveCurrent(score, level);
 
@@ -101,7 +101,7 @@ public class GameEvtListener : object
         /// </summary>
         public override void run(System.Object paramObject) 
         {
-            var nLaunchCount = ((int)(RuntimeServices.UnboxInt32(paramObject)));
+            var nLaunchCount = RuntimeServices.UnboxInt32(paramObject);
 
             var level = GameManager.GetSingleton().GetCurLevel();
             if (nLaunchCount > 0){
@@ -126,7 +126,7 @@ public class GameEvtListener : object
         {
             // The payload must be a boxed bool; it is passed through to the scene manager as the
             // flight result.
-            var bNowin = ((bool)(RuntimeServices.UnboxBoolean(paramObject)));
+            var bNowin = RuntimeServices.UnboxBoolean(paramObject);
 
             var sm = GameManager.GetSingleton().GetSceneManager();
             sm.OnEndFlight(bNowin);
