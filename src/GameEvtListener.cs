@@ -96,15 +96,15 @@ public class GameEvtListener : object
         public StartNewTurn() {}
 
         /// <summary>
-        /// A positive launch count stores the level's wind speed and direction; zero or less resets
+        /// A positive score stores the level's wind speed and direction; zero or less resets
         /// only the direction to the default, leaving the last speed saved.
         /// </summary>
         public override void run(System.Object paramObject) 
         {
-            var nLaunchCount = RuntimeServices.UnboxInt32(paramObject);
+            var score = RuntimeServices.UnboxInt32(paramObject);
 
             var level = GameManager.GetSingleton().GetCurLevel();
-            if (nLaunchCount > 0){
+            if (score > 0){
                 Settings.saveLastWindSpeed(level.m_wind_accel_rate, level.L_ID);
 		        Settings.saveLastWindDir(level.m_active_wind, level.L_ID);
             } else
@@ -126,10 +126,10 @@ public class GameEvtListener : object
         {
             // The payload must be a boxed bool; it is passed through to the scene manager as the
             // flight result.
-            var bNowin = RuntimeServices.UnboxBoolean(paramObject);
+            var bounce = RuntimeServices.UnboxBoolean(paramObject);
 
             var sm = GameManager.GetSingleton().GetSceneManager();
-            sm.OnEndFlight(bNowin);
+            sm.OnEndFlight(bounce);
         }
     }
 
