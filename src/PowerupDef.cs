@@ -45,15 +45,13 @@ public class PowerupDef {
 	    };
 	
 	public static void ResetPowerupStatus() {
-		int r;
 		// The count must match the number of Powerup_Type members, because the loop casts
 		// 0..N_Types-1 to the enum; adding a type without raising it leaves that type's status
 		// untouched on reset.
 		const int N_Types = 6;
 		for (int i = 0; i < N_Types; i++) {
-			r = i;
-			PowerupDef.Powerup_Type t = (PowerupDef.Powerup_Type)r;
-			Power_Up_Status[t] = false;
+			PowerupDef.Powerup_Type type = (PowerupDef.Powerup_Type)i;
+			Power_Up_Status[type] = false;
 		}
 	
 	}
