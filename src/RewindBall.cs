@@ -118,13 +118,13 @@ using System;
 				if(!m_ball_object.active)
 					m_ball_object.SetActiveRecursively(true);
 		}
-		public virtual void  prep (v3f mid_pos, float release_time, v2f g_up, v2f g_down, v3f v_0, float basket_z, bool bounce ){
+		public virtual void  prep (v3f mid_pos, float release_time, v2f g_up, v2f g_down, v3f release_velocity, float basket_z, bool bounce ){
 			m_mid_pos = this.GetVector3(mid_pos);
 			m_time = release_time;
 			m_g_up = this.GetVector2(g_up);
 			m_g_down = this.GetVector2(g_down);
 			// The release velocity is negated so the ball retraces its flight.
-			m_velocity = -1 * this.GetVector3(v_0);
+			m_velocity = -1 * this.GetVector3(release_velocity);
 			m_basket_z = basket_z;
 			m_bounce = bounce;
 		}
@@ -167,11 +167,11 @@ using System;
 				
 			
 			// Still moves one step even on the frame that ends the rewind.
-			Vector3 prev = m_location + m_velocity*dt;
-			var new_scale = setScale(prev.z);
-			m_location = prev;
+			Vector3 new_location = m_location + m_velocity*dt;
+			var new_scale = setScale(new_location.z);
+			m_location = new_location;
 			m_scale = new Vector3(new_scale, new_scale, 1);
-			m_ball_object.transform.position =  prev;
+			m_ball_object.transform.position =  new_location;
 			m_ball_object.transform.localScale = m_scale;
 		
 		}
