@@ -168,7 +168,7 @@ using System;
 			
 			// Still moves one step even on the frame that ends the rewind.
 			Vector3 new_location = m_location + m_velocity*dt;
-			var new_scale = setScale(new_location.z);
+			var new_scale = scaleAtDepth(new_location.z);
 			m_location = new_location;
 			m_scale = new Vector3(new_scale, new_scale, 1);
 			m_ball_object.transform.position =  new_location;
@@ -207,7 +207,7 @@ using System;
 		/// Shrinks linearly with depth. For example, with basket_z = 7 and z = 5, the scale is 1 -
 		/// 5/10 = 0.5. It reaches 0 at basket_z + 3 and goes negative beyond.
 		/// </summary>
-		private float setScale(float ball_z){
+		private float scaleAtDepth(float ball_z){
 			return 1-(ball_z/(m_basket_z+3));
 	} 
 }
