@@ -17,7 +17,7 @@ using System;
 			}
 			override public void Run (int actType, int actId, object obj) {
 				//MOVE_ACTION
-				if (actType == 7)
+				if (actType == (int)ObjectActions.Action_Type.Move)
 				{
 					Vector3 return_vector = (Vector3)obj;
 					// Pushes the tweened position back in z by the paper type's distance_added
