@@ -36,28 +36,28 @@ public class ShowFps : MonoBehaviour
 	public virtual void Update()
 	{
 		frames++;
-		float num = Time.realtimeSinceStartup;
+		float now = Time.realtimeSinceStartup;
 		// Frames are only reported once more than updateInterval seconds of real time have passed,
 		// so the text changes about once a second, not every frame.
-		if (!(num <= lastInterval + (double)updateInterval))
+		if (!(now <= lastInterval + (double)updateInterval))
 		{
 			if (!gui)
 			{
 				// The display object is created lazily and hidden from the hierarchy and scene
 				// saving; OnDisable destroys it so it never leaks.
-				GameObject gameObject = new GameObject("FPS Display", typeof(GUIText));
-				gameObject.hideFlags = HideFlags.HideAndDontSave;
-				gameObject.transform.position = new Vector3(0f, 0f, 0f);
-				gui = gameObject.guiText;
+				GameObject displayObject = new GameObject("FPS Display", typeof(GUIText));
+				displayObject.hideFlags = HideFlags.HideAndDontSave;
+				displayObject.transform.position = new Vector3(0f, 0f, 0f);
+				gui = displayObject.guiText;
 				gui.pixelOffset = new Vector2(5f, 100f);
 			}
-			float num2 = (float)((double)frames / (num - lastInterval));
+			float fps = (float)((double)frames / (now - lastInterval));
 			// Frame time in ms is derived from the rate: 50 frames over 1 s gives 50 FPS and 20.0
 			// ms. The floor avoids division by zero.
-			float num3 = 1000f / Mathf.Max(num2, 1E-05f);
-			gui.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(num3.ToString("f1"), "ms "), num2.ToString("f2")), "FPS");
+			float frameMs = 1000f / Mathf.Max(fps, 1E-05f);
+			gui.text = RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(frameMs.ToString("f1"), "ms "), fps.ToString("f2")), "FPS");
 			frames = 0;
-			lastInterval = num;
+			lastInterval = now;
 		}
 	}
 
