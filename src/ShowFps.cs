@@ -39,7 +39,7 @@ public class ShowFps : MonoBehaviour
 		float now = Time.realtimeSinceStartup;
 		// Frames are only reported once more than updateInterval seconds of real time have passed,
 		// so the text changes about once a second, not every frame.
-		if (!(now <= lastInterval + (double)updateInterval))
+		if (!(now <= lastInterval + updateInterval))
 		{
 			if (!gui)
 			{
@@ -51,7 +51,7 @@ public class ShowFps : MonoBehaviour
 				gui = displayObject.guiText;
 				gui.pixelOffset = new Vector2(5f, 100f);
 			}
-			float fps = (float)((double)frames / (now - lastInterval));
+			float fps = (float)(frames / (now - lastInterval));
 			// Frame time in ms is derived from the rate: 50 frames over 1 s gives 50 FPS and 20.0
 			// ms. The floor avoids division by zero.
 			float frameMs = 1000f / Mathf.Max(fps, 1E-05f);
