@@ -53,8 +53,8 @@ using UnityEngine;
 				m_frame_size = new v2f(textureSize.x, textureSize.y);
 			// At least one column and one row, so a frame larger than the texture still gives one
 			// frame.
-			int tileCol = (int)System.Math.Max((int)textureSize.x/m_frame_size.x, 1);
-			int tileRow = (int)System.Math.Max((int)textureSize.y/m_frame_size.y, 1);
+			int tileCol = (int)System.Math.Max(textureSize.x/m_frame_size.x, 1);
+			int tileRow = (int)System.Math.Max(textureSize.y/m_frame_size.y, 1);
 
 			if (frameCount > 0)
 				m_frame_count = frameCount;
@@ -64,7 +64,7 @@ using UnityEngine;
 				// Frames run left to right, with rows increasing upward in v from the bottom of
 				// the texture. For example, on a 256x128 texture with 64x64 frames, frame 5 is at
 				// row 1, col 1, giving (0.25, 0.5).
-				int row = (int)i / tileCol;
+				int row = i / tileCol;
 				int col = i % tileCol;
 				float u = col*m_frame_size.x/textureSize.x;
 				float v = row*m_frame_size.y/textureSize.y;
