@@ -47,14 +47,14 @@ public class SoundManager {
 		GameObject soundGO = null;
 		// An empty hit sound prefab means the object has no hit sound entry at all.
 		if ( UnityScript.Lang.Extensions.get_length(soundPrefab) > 0 ) {
-			soundGO = ((GameObject)(UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(soundPrefab, typeof(GameObject))))) as GameObject));
+			soundGO = (UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(soundPrefab, typeof(GameObject))))) as GameObject);
 			soundGO.transform.parent = _dynamicRootObj.transform;
 			m_dynamicSounds[SoundConfig.SN_obj_hit] = ((soundGO.GetComponent(typeof(AudioSource))) as AudioSource);
 		}
 		
 		// The level loop is optional; a null or empty path skips it.
 		if ( newLevel.m_info.sounds.loop != null && UnityScript.Lang.Extensions.get_length(newLevel.m_info.sounds.loop) > 0 ) {
-			soundGO = ((GameObject)(UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(newLevel.m_info.sounds.loop, typeof(GameObject))))) as GameObject));
+			soundGO = (UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(newLevel.m_info.sounds.loop, typeof(GameObject))))) as GameObject);
 			soundGO.transform.parent = _dynamicRootObj.transform;
 			m_dynamicSounds[SoundConfig.SN_Screen_BG] = ((soundGO.GetComponent(typeof(AudioSource))) as AudioSource);
 		}
@@ -124,7 +124,7 @@ public class SoundManager {
 			string soundName = SoundConfig.SharedSounds[i, 0];
 			string prefab = SoundConfig.SharedSounds[i, 1];
 			
-			GameObject soundGO = ((GameObject)(UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(prefab, typeof(GameObject))))) as GameObject));
+			GameObject soundGO = (UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(prefab, typeof(GameObject))))) as GameObject);
 			soundGO.transform.parent = rootObj.transform;
 			soundGO.transform.localPosition = Vector3.zero;
 			m_dynamicSounds[soundName] = ((soundGO.GetComponent(typeof(AudioSource))) as AudioSource);
@@ -136,7 +136,7 @@ public class SoundManager {
 			string soundName = SoundConfig.StaticSounds[i, 0];
 			string prefab = SoundConfig.StaticSounds[i, 1];
 			
-			GameObject soundGO = ((GameObject)(UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(prefab, typeof(GameObject))))) as GameObject));
+			GameObject soundGO = (UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(prefab, typeof(GameObject))))) as GameObject);
 			soundGO.transform.parent = rootObj.transform;
 			soundGO.transform.localPosition = Vector3.zero;
 			m_staticSounds[soundName] = ((soundGO.GetComponent(typeof(AudioSource))) as AudioSource);
@@ -149,10 +149,10 @@ public class SoundManager {
 		string prefab = null;
 		GameObject soundGO = null;
 		// Create the sound object for offscreen sound left
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)newLevel.m_info.sounds.offscreen_left); i++) {
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(newLevel.m_info.sounds.offscreen_left); i++) {
 			prefab = newLevel.m_info.sounds.offscreen_left[i];
 			if ( prefab != null && prefab.Length > 0 ) {
-				soundGO = ((GameObject)(UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(prefab, typeof(GameObject))))) as GameObject));
+				soundGO = (UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(prefab, typeof(GameObject))))) as GameObject);
 				soundGO.transform.parent = rootObj.transform;
 				// Keys are the prefix followed by the index, such as the left prefix plus "2", and
 				// indices with empty prefabs leave gaps.
@@ -161,10 +161,10 @@ public class SoundManager {
 		}
 		
 		// Create the sound object for offscreen sound right
-		for (i = 0; i < UnityScript.Lang.Extensions.get_length((System.Array)newLevel.m_info.sounds.offscreen_right); i++) {
+		for (i = 0; i < UnityScript.Lang.Extensions.get_length(newLevel.m_info.sounds.offscreen_right); i++) {
 			prefab = newLevel.m_info.sounds.offscreen_right[i];
 			if ( prefab != null && prefab.Length > 0 ) {
-				soundGO = ((GameObject)(UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(prefab, typeof(GameObject))))) as GameObject));
+				soundGO = (UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(prefab, typeof(GameObject))))) as GameObject);
 				soundGO.transform.parent = rootObj.transform;
 				m_dynamicSounds[Utils.op_Addition(SoundConfig.SN_offscreen_right_prefix, i)] = ((soundGO.GetComponent(typeof(AudioSource))) as AudioSource);
 			}
@@ -217,7 +217,7 @@ public class SoundManager {
 		}
 		
 		if (UnityScript.Lang.Extensions.get_length(soundPath) > 0) {
-			GameObject soundGO = ((GameObject)(UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(soundPath, typeof(GameObject))))) as GameObject));
+			GameObject soundGO = (UnityEngine.Object.Instantiate(((GameObject)(Resources.Load(soundPath, typeof(GameObject))))) as GameObject);
 			// Needs InitLevelSound to have run first, because _dynamicRootObj is dereferenced
 			// here.
 			soundGO.transform.parent = _dynamicRootObj.transform;
