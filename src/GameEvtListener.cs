@@ -13,9 +13,9 @@ public class GameEvtListener : object
         public PlaySound()
         {}
 
-        public override void run(System.Object paramObject) 
+        public override void run(System.Object payload) 
         {   
-            SoundManager.GetInstance().PlaySound(paramObject.ToString());
+            SoundManager.GetInstance().PlaySound(payload.ToString());
         }
     }
 
@@ -28,10 +28,10 @@ public class GameEvtListener : object
         /// Saves under the level id current at the time the event fires, then pushes the value to
         /// the display if the window is present.
         /// </summary>
-        public override void run(System.Object paramObject) 
+        public override void run(System.Object payload) 
         {
             var level = GameManager.GetSingleton().GetCurLevelId();
-            var score = RuntimeServices.UnboxInt32(paramObject);
+            var score = RuntimeServices.UnboxInt32(payload);
 
             Scores.saveBest(score, level);
 
@@ -50,10 +50,10 @@ public class GameEvtListener : object
         /// Same order as the best score: persist first, then show, so the stored value does not
         /// depend on the window existing.
         /// </summary>
-        public override void run(System.Object paramObject) 
+        public override void run(System.Object payload) 
         {
             var level = GameManager.GetSingleton().GetCurLevelId();
-            var score = RuntimeServices.UnboxInt32(paramObject);
+            var score = RuntimeServices.UnboxInt32(payload);
 
             Scores.saveCurrent(score, level);
 
@@ -69,10 +69,10 @@ public class GameEvtListener : object
     {
         public DestroyOnCollision() {}
 
-        public override void run(System.Object paramObject)
+        public override void run(System.Object payload)
         {
             // The payload must be a v3f; any other type throws on the cast.
-            var data = (v3f)paramObject;
+            var data = (v3f)payload;
             GameManager.GetSingleton().GetSceneManager().DestroyPaper(data);
         }
     }
@@ -82,9 +82,9 @@ public class GameEvtListener : object
     {
         public BounceWaterSplash() {}
 
-        public override void run(System.Object paramObject)
+        public override void run(System.Object payload)
         {
-            var data = (v3f)paramObject;
+            var data = (v3f)payload;
             GameManager.GetSingleton().GetSceneManager().CheckWaterSplash(data);
         }
     }
@@ -99,9 +99,9 @@ public class GameEvtListener : object
         /// A positive score stores the level's wind speed and direction; zero or less resets
         /// only the direction to the default, leaving the last speed saved.
         /// </summary>
-        public override void run(System.Object paramObject) 
+        public override void run(System.Object payload) 
         {
-            var score = RuntimeServices.UnboxInt32(paramObject);
+            var score = RuntimeServices.UnboxInt32(payload);
 
             var level = GameManager.GetSingleton().GetCurLevel();
             if (score > 0){
@@ -122,11 +122,11 @@ public class GameEvtListener : object
     {
         public EndFlight() {}
 	
-        public override void run(System.Object paramObject) 
+        public override void run(System.Object payload) 
         {
             // The payload must be a boxed bool; it is passed through to the scene manager as the
             // flight result.
-            var bounce = RuntimeServices.UnboxBoolean(paramObject);
+            var bounce = RuntimeServices.UnboxBoolean(payload);
 
             var sm = GameManager.GetSingleton().GetSceneManager();
             sm.OnEndFlight(bounce);
@@ -138,11 +138,11 @@ public class GameEvtListener : object
     {
         public RecordUpdated() {}
 
-        public override void run(System.Object paramObject) 
+        public override void run(System.Object payload) 
         {             
             var sm = GameManager.GetSingleton().GetSceneManager();	
             // A payload that is not a v3f reaches setRewindStartPos as null.
-            sm.setRewindStartPos(paramObject as v3f);
+            sm.setRewindStartPos(payload as v3f);
         }
     }
 
@@ -151,7 +151,7 @@ public class GameEvtListener : object
     {
         public HalfDurPassed() {}
 
-        public override void run(System.Object paramObject) 
+        public override void run(System.Object payload) 
         {	
             var sm = GameManager.GetSingleton().GetSceneManager();
             sm.ExchangeCamereOrder();

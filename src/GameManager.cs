@@ -244,17 +244,17 @@ public class GameManager : MonoBehaviour
 
     private bool isLevelRunning()
     {
-        int result;
+        bool result;
         // A level counts as running unless it is waiting for player input.
         if (_curLevel == null || _curLevel.isWaitingInput())
         {
-            result = 0;
+            result = false;
         }
         else
         {
-            result = 1;
+            result = true;
         }
-        return result != 0;
+        return result;
     }
 
     private void initStartActions()
