@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 15, the package check, and the components of job 16 under the frame driver.</summary>
+/// <summary>The package check, and the components on prefabs under the frame driver.</summary>
 public class ComponentTests
 {
 	static GameObject FromPrefab(string path, string child)

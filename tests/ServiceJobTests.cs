@@ -6,7 +6,7 @@ using System.Text.Json;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 6-8 and 10-14: the store, power-ups, platform services, remote data, saved data and sounds.</summary>
+/// <summary>The store, items, power-ups, free points, platform services, remote data, saved data and sounds.</summary>
 public class ServiceJobTests
 {
 	const string Points = "UI_WND_IN_GAME/points/label";
